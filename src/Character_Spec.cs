@@ -28,6 +28,9 @@ public class Character_Spec : MonoBehaviour {
 	public Transform gunRotation;
 	public Transform[] barrelPosition;
 	public MeshRenderer[] barrelMesh;
+	public GameObject[] wheelObjects;
+	public GameObject[] trackObjects;
+	public GameObject[] cloakHiddenObjects;
     public Animator animator;
 	public AudioClip walkingSound;
 	public AudioClip drivingSound;

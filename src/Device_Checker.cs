@@ -22,6 +22,8 @@ public class Device_Checker : MonoBehaviour, IManagedUpdated
 
 	public bool voiceEnabled;
 
+	public GameObject localVoicePrefab;
+
 	private int buttonCount;
 
 	public Transform gearVRRemoteTransform;

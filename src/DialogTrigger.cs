@@ -26,6 +26,9 @@ public partial class DialogTrigger : MonoBehaviour
 	[SerializeField]
 	private bool cleartargetOnTrigger;
 
+	[SerializeField]
+	private GameObject enableOnTriggered;
+
 	private AudioSource audioSource;
 
 	private int current;

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class EnableDisableOffline : MonoBehaviour
 {
+	[SerializeField]
+	private GameObject[] onlineObjects, offlineObjects, endlessObjects;
+
 	/// <summary>
 	/// Shows only the object group for the current connection mode; other modes leave every group
 	/// unchanged.

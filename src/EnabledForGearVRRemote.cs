@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class EnabledForGearVRRemote : MonoBehaviour, IManagedUpdated
 {
+	[SerializeField]
+	private GameObject[] gameObjects;
+
 	private void OnEnable()
 	{
 		ManagedUpdate.Instance.Register(this);

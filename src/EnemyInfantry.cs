@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.AI;
 using Lean;
-using StaticStrings;
+using static StaticStrings;
 
 public partial class EnemyInfantry : MonoBehaviour, IManagedUpdated
 {
@@ -25,6 +25,8 @@ public partial class EnemyInfantry : MonoBehaviour, IManagedUpdated
     [SerializeField] private Renderer muzzle;
     [SerializeField] private LayerMask shadowLayerMask;
     [SerializeField] private Health health;
+    [SerializeField] private GameObject blood;
+    GameObject model;
     Animator   animator;
     Quaternion groundRotation;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.AI;
 using Lean;
-using StaticStrings;
+using static StaticStrings;
 
 public partial class EnemyTank : MonoBehaviour, IManagedUpdated
 {
@@ -21,6 +21,7 @@ public partial class EnemyTank : MonoBehaviour, IManagedUpdated
     [SerializeField] private Renderer[] muzzle;
     [SerializeField] private LayerMask shadowLayerMask;
     [SerializeField] private Health health;
+    GameObject model;
 
     Quaternion groundRotation;
     int barrel;

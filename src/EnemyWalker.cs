@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.AI;
 using Lean;
-using StaticStrings;
+using static StaticStrings;
 
 public partial class EnemyWalker : MonoBehaviour, IManagedUpdated, IManagedLateUpdated
 {
@@ -23,6 +23,7 @@ public partial class EnemyWalker : MonoBehaviour, IManagedUpdated, IManagedLateU
     [SerializeField] private LayerMask shadowLayerMask;
     [SerializeField] private Health health;
     [SerializeField] private Animator animator;
+    GameObject model;
     private Particle_Fire_System[] fireSystem;
 
     Quaternion groundRotation;

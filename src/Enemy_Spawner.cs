@@ -12,6 +12,8 @@ public partial class Enemy_Spawner : MonoBehaviour
 
 	private float lastSpawnTime;
 
+	private GameObject spawnedObject;
+
 	[SerializeField]
 	private float respawnTime = 15f;
 

@@ -20,6 +20,7 @@ public partial class Health : MonoBehaviour, IManagedUpdated {
     [SerializeField] private bool despawnOnDead = true;
     [SerializeField] private FaceCameraHit faceCameraHit;
     [SerializeField] private Vector3 HitIndicatorOffset;
+    [SerializeField] private GameObject UI, dropBonus, explosion, deadModel, aliveModel;
     private bool hitThisFrame;
 
     /// <summary>

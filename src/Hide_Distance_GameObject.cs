@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class Hide_Distance_GameObject : MonoBehaviour, IManagedUpdated {
 
     [SerializeField] private float dist;
+    [SerializeField] private GameObject[] gameObjects;
     
     private void OnEnable() {
         ManagedUpdate.Instance.Register(this);

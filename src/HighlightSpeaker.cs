@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon.Voice.Unity;
 using UnityEngine;
 
 /// @cond NO_DOC

@@ -1,6 +1,9 @@
 using UnityEngine;
 
 public partial class LinkDestroy : MonoBehaviour {
+	[SerializeField]
+	private GameObject[] linkedObject;
+
 	void OnDestroy() 
 	{
 		// Skips all cleanup while time is paused or slowed below 0.9, e.g. during map changes.

@@ -101,3 +101,13 @@ public class ManagedUpdate : MonoBehaviour
         _managedLateUpdates.Remove(script);
     }
 }
+
+public interface IManagedUpdated
+{
+    void ManageUpdate();
+}
+
+public interface IManagedLateUpdated
+{
+    void ManageLateUpdate();
+}

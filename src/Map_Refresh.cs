@@ -18,6 +18,7 @@ public partial class Map_Refresh : MonoBehaviour
     float updateFrequency = 0.1f;
     public static RenderTexture BGRenderTexture,FGRenderTexture,ObjectiveRenderTexture;
     private Vector3 objectiveCameraOffset;
+    public GameObject objective;
 
     void Awake()
     {

@@ -4,6 +4,7 @@ public partial class MechCharacterStats : Photon.PunBehaviour {
 
   public int characterIndex;
   public Character_Spec characterSpec;
+  [SerializeField] GameObject[] characters;
   Player_SyncHealth player_SyncHealth;
   MechPlayerController mechPlayerController;
 

@@ -21,6 +21,9 @@ public partial class MechEnemyController : Photon.PunBehaviour,IManagedUpdated,I
     AudioSource moveAudio;
     [SerializeField]
     Player_SyncHealth playerSyncHealth;
+    [SerializeField]
+    GameObject shield;
+    GameObject currentTarget;
 
     CapsuleCollider capsuleCollider;
     public Transform playerRotationPoint;

@@ -26,6 +26,7 @@ public partial class MechPlayerController : PunBehaviour, IManagedUpdated, IMana
     [SerializeField] private Material normalMaterial;
     [SerializeField] private Material cloakMaterial;
     [SerializeField] private Renderer[] ChangeMaterialMultiplayer;
+    [SerializeField] private GameObject redIndicator, UI, shield, mechShield, missileLarge;
     [SerializeField]
     private AudioSource moveAudio;
 
@@ -489,7 +490,7 @@ public partial class MechPlayerController : PunBehaviour, IManagedUpdated, IMana
             }
         }
 
-        if (mechCharacterStats.characterSpec.special == Character_Spec.Power.Missile)
+        if (mechCharacterStats.characterSpec.special == Character_Spec.Power.Mortars)
         {
             if (CnControls.CnInputManager.GetButton("Special"))
             {

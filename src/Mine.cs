@@ -165,5 +165,13 @@ public partial class Mine : NetworkBehaviour, IManagedUpdated
 
     CapsuleCollider capsuleCollider;
 
+    GameObject owner;
+
+    [SerializeField]
+    GameObject mineObject;
+
+    [SerializeField]
+    GameObject explosionPrefab;
+
     private NetworkInstanceId ___ownerNetId;
 }

@@ -7,6 +7,8 @@ public partial class MissileLarge : MonoBehaviour, IManagedUpdated {
 
     [SerializeField]
     LayerMask layerMask;
+    [SerializeField]
+    GameObject explosion;
 
     bool maxHeight = false;
 

@@ -9,7 +9,7 @@ public class MoveRaycastPointer : MonoBehaviour {
     /// </summary>
     void OnEnable()
     {
-        originalTransform = RayCast_Pointer.raycastPointer.transform;
+        originalTransform = RayCast_Pointer.raycastPointer.transform.parent;
         RayCast_Pointer.raycastPointer.transform.SetParent(this.transform, false);
     }
 

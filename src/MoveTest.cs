@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using UnityStandardAssets.CrossPlatformInput;
-using InControl;
 
 public class MoveTest : MonoBehaviour, IManagedUpdated
 {

@@ -36,6 +36,9 @@ public partial class MultiPlayer_Waiting_Room : Photon.PunBehaviour
     [SerializeField]
     Button friendsButton;
 
+    [SerializeField]
+    GameObject pleaseWait;
+
     /// <summary>
     /// matchStarted is cleared so the countdown only starts on a new StartMatch.
     /// </summary>

@@ -3,6 +3,8 @@ using UnityEngine;
 public partial class Multiplayer_Only : MonoBehaviour, IManagedUpdated
 {
     bool enableMe;
+    [SerializeField]
+    GameObject[] connectedObjects, disconnectedObjects;
 
     private void OnEnable()
     {

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class Multiplayer_Results : MonoBehaviour {
 
+    [SerializeField]
+    GameObject levelCleared, youWon, youLost, matchDraw;
+
     /// <summary>
     /// All four panels are hidden first so that only one result is ever shown.
     /// </summary>

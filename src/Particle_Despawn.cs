@@ -4,6 +4,8 @@ using Lean;
 public partial class Particle_Despawn : MonoBehaviour, IManagedUpdated {
 
     ParticleSystem particleSys;
+    [SerializeField]
+    GameObject pooledPrefab;
 
 	/// <summary>
 	/// The particle system is looked up on every enable, so each pooled spawn caches its own

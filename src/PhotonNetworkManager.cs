@@ -20,6 +20,11 @@ public partial class PhotonNetworkManager : PunBehaviour, IManagedUpdated
 
     };
 
+    [SerializeField]
+    private GameObject MENU_MAIN, MENU_SINGLE, MENU_CHARACTER, MENU_MULTI, MENU_MULTI_WAIT, MENU_MULTI_LEVEL, MENU_HELP, MENU_PAUSE,
+        MENU_LEVELCLEAR, MENU_EMPTY, MENU_EXIT, MENU_DEV, MENU_OPTIONS, MENU_REGION, MENU_SCORE, MENU_INTRO, MENU_ENDLESS;
+    public GameObject MENU_GAMEPLAY;
+
     [Header("NETWORK")]
     public static Mode ConnectionMode;
     public string statusText;
@@ -41,9 +46,14 @@ public partial class PhotonNetworkManager : PunBehaviour, IManagedUpdated
     [Header("PLAYER")]
     [SerializeField] string version = "2";
     [SerializeField] float respawnTime = 2f;
+    [SerializeField] GameObject playerPrefab;
+    [SerializeField] GameObject avatarPrefab;
+    [SerializeField] GameObject voicePrefab;
+    GameObject localAvatar;
     public MechPlayerController localPlayer;
     public bool localPlayerAlive;
     public string[] playerNames;
+    public GameObject[] playerGameobjects;
     Transform SpawnPoint;
 
     string currentScene = string.Empty;
@@ -1169,6 +1179,7 @@ public partial class PhotonNetworkManager : PunBehaviour, IManagedUpdated
         if ((ConnectionMode == Mode.MultiPlayer) && (localAvatar == null) && PhotonNetwork.inRoom)
         {
             localAvatar = PhotonNetwork.Instantiate(avatarPrefab.name, transform.position, Quaternion.identity, 0);
+            Device_Checker.instance.localVoicePrefab = PhotonNetwork.Instantiate(voicePrefab.name, transform.position, Quaternion.identity, 0);
         }
 
         iPhoneSpeaker.ForceToSpeaker();
@@ -1510,6 +1521,7 @@ public partial class PhotonNetworkManager : PunBehaviour, IManagedUpdated
 
     public void Quit()
     {
+        UnityEngine.Application.Quit();
     }
 
     public void DebugReset()

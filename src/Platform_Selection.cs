@@ -25,6 +25,8 @@ public partial class Platform_Selection : MonoBehaviour
   [SerializeField]
   private MonoBehaviour[] MOBILEShowMonoBehaviours;
   [SerializeField]
+  private GameObject[] GEARVRShowGameObjects, RIFTShowGameObjects, MOBILEShowGameObjects;
+  [SerializeField]
   private GraphicRaycaster graphicsRaycaster;
 
   private Platform_Selection platformSelection;

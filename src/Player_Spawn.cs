@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class Player_Spawn : MonoBehaviour, IManagedUpdated
 {
+  private static GameObject[] spawnPoints;
+  public static GameObject[] spawnLocations;
+
   private void Awake()
   {
     // Room for ten spawn points; Start stores this object in the first empty slot and stops.

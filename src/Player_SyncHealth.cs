@@ -21,6 +21,8 @@ public partial class Player_SyncHealth : Photon.PunBehaviour, IManagedUpdated
   private FaceCameraHit faceCameraHit;
   [SerializeField]
   private MechPlayerController mechPlayerController;
+  [SerializeField]
+  private GameObject smokeTrail, MapIndicator, explosion, AmmoCrate, RepairCrate;
 
   private void Start()
   {

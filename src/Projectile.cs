@@ -1,8 +1,6 @@
-using Photon.Pun;
 using UnityEngine;
 using Lean;
-using zModularSpace;
-using StaticStrings;
+using static StaticStrings;
 
 public partial class Projectile : MonoBehaviour, IManagedUpdated
 {
@@ -12,6 +10,8 @@ public partial class Projectile : MonoBehaviour, IManagedUpdated
     [SerializeField] private float speed = 0.1f;
     [SerializeField] private float power = 10;
     [SerializeField] private float distance = 2;
+    [SerializeField] private GameObject projectilePrefab;
+    [SerializeField] private GameObject impactPrefab;
 
     private void OnEnable()
     {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using zModularSpace;
 
 // Class for the player's projection in the game, colors the projection and swaps to red if hit.
 public class Projection_Cylinder_Color : MonoBehaviour

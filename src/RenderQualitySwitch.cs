@@ -42,7 +42,18 @@ public class RenderQualitySwitch : MonoBehaviour
 
     private bool IsOculusGo => SystemInfo.deviceModel == "Oculus Pacific";
 
+    /// <summary>
+    /// Levels 1 to 4 are low, medium, high and highest; the chosen level's button is the one that
+    /// cannot be pressed.
+    /// </summary>
     public void ChangeQuality(int requestedQuality)
     {
+        quality = requestedQuality;
+        QualitySettings.SetQualityLevel(quality);
+        PlayerPrefs.SetInt("Quality", quality);
+        lowButton.interactable = quality != 1;
+        medButton.interactable = quality != 2;
+        highButton.interactable = quality != 3;
+        highestButton.interactable = quality != 4;
     }
 }

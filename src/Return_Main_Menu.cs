@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Registers with the managed update loop but does no per-frame work.
+/// While enabled, the back key (Escape, also the phone's and headset's back button) returns
+/// to the main menu.
 /// </summary>
 public class Return_Main_Menu : MonoBehaviour, IManagedUpdated
 {
@@ -17,5 +18,10 @@ public class Return_Main_Menu : MonoBehaviour, IManagedUpdated
 
     public void ManageUpdate()
     {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            UI_Sounds.uiSounds.Return();
+            PhotonNetworkManager.photonNetworkManager.MainMenu();
+        }
     }
 }

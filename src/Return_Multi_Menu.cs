@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Registers with the managed update loop but does no per-frame work.
+/// While enabled, the back key (Escape, also the phone's and headset's back button) returns
+/// to the online menu.
 /// </summary>
 public class Return_Multi_Menu : MonoBehaviour, IManagedUpdated
 {
@@ -17,5 +18,11 @@ public class Return_Multi_Menu : MonoBehaviour, IManagedUpdated
 
     public void ManageUpdate()
     {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            PhotonNetworkManager.photonNetworkManager.MultiMenu();
+            // Played after the menu change, whose own select beep would cut it off.
+            UI_Sounds.uiSounds.Return();
+        }
     }
 }

@@ -7,6 +7,8 @@ public partial class SceneTracker : MonoBehaviour
 
     private Scene currentScene;
 
+    private GameObject[] sceneObjects;
+
     private void Start()
     {
         instance = this;

@@ -81,7 +81,7 @@ public static class ScoreExtensions
     /// <summary>
     /// Names longer than 10 characters keep only their first 10.
     /// </summary>
-    public static string ShortUserName(string originalName)
+    public static string ShortUserName(this string originalName)
     {
         //only printout 10 characters.
         if(originalName.Length > 10)

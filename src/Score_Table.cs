@@ -16,6 +16,9 @@ public partial class Score_Table : MonoBehaviour
     private Image image;
 
     [SerializeField]
+    private GameObject[] images;
+
+    [SerializeField]
     private Sprite campaignSprite;
 
     [SerializeField]

@@ -7,6 +7,9 @@ public partial class Shield : MonoBehaviour
     [SerializeField]
     private float visibleTime = 0.2f;
 
+    [SerializeField]
+    private GameObject shieldRenderer;
+
     /// <summary>
     /// Hidden at start; only shown by enabling or a hit.
     /// </summary>

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class ShowIntro : MonoBehaviour
 {
+    [SerializeField]
+    private GameObject levels, intro;
+
     private void OnEnable()
     {
         // Completing the first stage skips the intro and goes straight to level select with music.

@@ -10,6 +10,9 @@ public partial class SpawnEnemy : Photon.MonoBehaviour, IManagedUpdated
     bool dropping, respawning, returning;
     [SerializeField]
     Transform dropShip;
+    [SerializeField]
+    GameObject characterPrefab;
+    GameObject spawnedCharacter;
     PhotonView myPhotonView;
     public Vector3 resetPosition = new Vector3(0, 5, 0);
     public float speed = 1f;

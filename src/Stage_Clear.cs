@@ -17,6 +17,7 @@ public class Stage_Clear : MonoBehaviour, IManagedUpdated
     public int respawns;
     public Texture levelBGImage;
     public static int endLessBest;
+    public GameObject[] spawnableEnemies;
 
     void OnEnable()
     {

@@ -25,6 +25,8 @@ public partial class Touch_Camera : MonoBehaviour, IManagedUpdated
     Vector3 targetPos;
 
     Camera camera;
+    [SerializeField]
+    GameObject TouchControls, RotateControls;
 
     void OnEnable()
     {

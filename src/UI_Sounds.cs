@@ -61,6 +61,9 @@ public partial class UI_Sounds : MonoBehaviour {
     private AudioClip missileDepleted;
     [SerializeField]
     private AudioClip baseUnderAttack;
+    [SerializeField]
+    private GameObject soundPrefab;
+    private GameObject audioObject;
 
     /// <summary>
     /// Each sound gets its own pooled object, so announcements can overlap. audioObject keeps only
