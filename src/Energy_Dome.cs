@@ -62,8 +62,13 @@ public class Energy_Dome : MonoBehaviour, IManagedUpdated
                 gameObject.SetActive(false);
             }
 
-            // Resets scale and colour, so the effect restarts when neither flag is set.
-            OnEnable();
+            // Resets scale and colour, so the effect restarts when neither flag is set; a despawned
+            // or disabled dome resets when next enabled, and re-registering would update it twice.
+            if (gameObject.activeInHierarchy)
+            {
+                ManagedUpdate.Instance.Unregister(this);
+                OnEnable();
+            }
         }
 
     }
