@@ -1,0 +1,21 @@
+// J1: the start boots MainMenu as Unity would load it.
+using System.Reflection;
+using UnityEngine.Audio;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void J1_MainMenuShowsTheIntroWithIslandMusicAndMenuSnapshot()
+    {
+        Assert.Contains("MENU_ENDLESS", Menu());
+        Run(0.2f);
+        Assert.Equal("MENU_INTRO", Menu());
+        Assert.True(SceneManager.GetSceneByName("Island").isLoaded);
+        Assert.Same(Manager.musicTracks[0], Manager.musicSource.clip);
+        Assert.True(Manager.musicSource.isPlaying);
+        AudioMixerSnapshot menu = (AudioMixerSnapshot)typeof(PhotonNetworkManager).GetField("MenuSnapShot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Manager);
+        Assert.Same(menu, menu.audioMixer.activeSnapshot);
+    }
+}
