@@ -1,5 +1,4 @@
 // J1: the start boots MainMenu as Unity would load it.
-using System.Reflection;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -15,7 +14,7 @@ public class StartTests : GameTest
         Assert.True(SceneManager.GetSceneByName("Island").isLoaded);
         Assert.Same(Manager.musicTracks[0], Manager.musicSource.clip);
         Assert.True(Manager.musicSource.isPlaying);
-        AudioMixerSnapshot menu = (AudioMixerSnapshot)typeof(PhotonNetworkManager).GetField("MenuSnapShot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Manager);
+        AudioMixerSnapshot menu = Field<AudioMixerSnapshot>(Manager, "MenuSnapShot");
         Assert.Same(menu, menu.audioMixer.activeSnapshot);
     }
 }
