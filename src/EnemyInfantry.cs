@@ -50,7 +50,7 @@ public partial class EnemyInfantry : MonoBehaviour, IManagedUpdated
     /// Refresh runs every 0.25 s, so distanceToPlayer can lag the player by up to that long.
     /// </summary>
     float updateFrequency = 0.25f;
-    float distanceToPlayer;
+    float distanceToPlayer = Mathf.Infinity;
 
     void Awake()
     {

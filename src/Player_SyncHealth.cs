@@ -115,7 +115,7 @@ public partial class Player_SyncHealth : Photon.PunBehaviour, IManagedUpdated
     if (MapIndicator != null)
       MapIndicator.SetActive(false);
     // The alive flag makes the kill report, explosion and crate drop happen only once per death.
-    if (photonView.isMine && alive)
+    if (photonView.owner == PhotonNetwork.player && alive)
     {
       PhotonNetworkManager.photonNetworkManager.KillPlayer();
     }

@@ -70,10 +70,12 @@ public partial class Projectile : MonoBehaviour, IManagedUpdated
     }
 
     /// <summary>
-    /// Switches visuals only; the pooled object stays active until the distance check despawns it.
+    /// Switches visuals and stops the updates, so the projectile hits once; the pooled object stays
+    /// active until its impact despawns it.
     /// </summary>
     private void ProjectileDestroy()
     {
+        ManagedUpdate.Instance.Unregister(this);
         projectilePrefab.SetActive(false);
         impactPrefab.SetActive(true);
     }
