@@ -233,7 +233,8 @@ public static class MainMenuScene
         options.AddComponent<Return_Main_Menu>();
         foreach (CloudRegionCode code in new[] { CloudRegionCode.usw, CloudRegionCode.us, CloudRegionCode.eu, CloudRegionCode.asia, CloudRegionCode.jp, CloudRegionCode.au })
         {
-            Add<SelectRegion>(Btn("Region_" + code, region).gameObject, "regionCode", code);
+            Button button = Btn("Region_" + code, region);
+            button.onClick.AddListener(Add<SelectRegion>(button.gameObject, "regionCode", code).ChangeRegion);
         }
         Ui("ClearRegion", region, false).AddComponent<ClearRegionPrefs>();
         Txt("Region", region).gameObject.AddComponent<GetRegion>();

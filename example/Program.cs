@@ -56,6 +56,11 @@ public static class Program
                 case "back": Host.SetKey(KeyCode.Escape, true); break;
                 case "wait": Host.Run(F(p[1])); break;
                 case "remote": PhotonNetwork.HostAddPlayer(p[1], PhotonNetwork.inRoom && !PhotonNetwork.offlineMode ? null : p[1] + "'s match"); break;
+                case "leave": PhotonNetwork.HostRemovePlayer(Array.Find(PhotonNetwork.playerList, x => x.NickName == p[1])); break;
+                case "master": PhotonNetwork.HostSetMasterClient(Array.Find(PhotonNetwork.playerList, x => x.NickName == p[1])); break;
+                case "fail": PhotonNetwork.HostFailConnection(); break;
+                case "headset": DetectHeadset.HostHeadsetConnected = p[1] == "on"; break;
+                case "press": PhotonNetworkManager.photonNetworkManager.transform.Find("MENUS/" + p[1]).GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); break;
                 default: Start.Call(p[0], p[1..]); break;
             }
         }

@@ -536,6 +536,13 @@ public static class PhotonNetwork
         return joined;
     }
 
+    /// <summary>Stand-in helper: a remote player's PhotonNetwork.Instantiate reaches this client (the local copy,
+    /// owned by that player, owner set before Awake).</summary>
+    public static GameObject HostInstantiate(PhotonPlayer remote, string prefabName, Vector3 position, Quaternion rotation)
+    {
+        return NetworkInstantiate(prefabName, position, rotation, remote);
+    }
+
     /// <summary>Stand-in helper: a remote client leaves its room (OnPhotonPlayerDisconnected, then
     /// OnMasterClientSwitched if it was master, when it is the local player's room).</summary>
     public static void HostRemovePlayer(PhotonPlayer remote)
