@@ -74,6 +74,7 @@ public static class MainMenuScene
         remote.AddComponent<MoveRaycastPointer>();
         Add<EnabledForGearVRRemote>(rig, "gameObjects", new[] { remote });
         GameObject meshFps = Obj("FPS_Mesh", cam);
+        meshFps.transform.localPosition = new Vector3(0.3f, 0.2f, 1f);
         Add<MeshFPSCounter>(meshFps, "text", meshFps.AddComponent<TextMesh>());
         Obj("RemoteDebug", cam).AddComponent<TextMesh>().gameObject.AddComponent<GearVRRemoteDebug>();
         GameObject fps = Ui("FPS", cam);

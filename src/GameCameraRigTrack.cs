@@ -28,6 +28,7 @@ public class GameCameraRigTrack : MonoBehaviour, IManagedUpdated {
     /// </summary>
     public void MatchRotation(Transform transformTarget) {
         autotarget = true;
+        timeAutoTarget = Time.unscaledTime;
         currentDirectionTarget = transformTarget.forward;
     }
 
