@@ -16,7 +16,7 @@ public static class OVRPlugin
 
 public class OVRManager : MonoBehaviour
 {
-    public enum TiledMultiResLevel { Off, LMSLow, LMSMedium, LMSHigh }
+    public enum TiledMultiResLevel { Off, LMSHigh }
 
     /// <summary>The same setting as OVRPlugin.cpuLevel.</summary>
     public static int cpuLevel { get { return OVRPlugin.cpuLevel; } set { OVRPlugin.cpuLevel = value; } }

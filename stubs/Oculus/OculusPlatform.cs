@@ -41,8 +41,6 @@ namespace Oculus.Platform
             payload = data;
             errorText = error;
         }
-
-        public T Data { get { return (T)payload; } }
     }
 
     /// <summary>Answers wait in order until RunCallbacks; an answer whose request has no callback is dropped.</summary>
@@ -124,7 +122,7 @@ namespace Oculus.Platform
             return new Request<bool>(changed);
         }
 
-        /// <summary>The board's best entries first (an unwritten board is empty), ranked from 1.</summary>
+        /// <summary>The board's best entries first (an unwritten board is empty).</summary>
         public static Request<LeaderboardEntryList> GetEntries(string leaderboardName, int limit, LeaderboardFilterType filter, LeaderboardStartAt startAt)
         {
             LeaderboardEntryList list = new LeaderboardEntryList();
@@ -133,7 +131,7 @@ namespace Oculus.Platform
             {
                 foreach (KeyValuePair<string, long> entry in board.OrderByDescending(e => e.Value).ThenBy(e => e.Key, StringComparer.Ordinal).Take(limit))
                 {
-                    list.items.Add(new LeaderboardEntry(entry.Value, list.items.Count + 1, new User(entry.Key)));
+                    list.items.Add(new LeaderboardEntry(entry.Value, new User(entry.Key)));
                 }
             }
             return new Request<LeaderboardEntryList>(list);
@@ -152,7 +150,7 @@ namespace Oculus.Platform
 
         public static Request<Models.Room> CreateAndJoinPrivate(RoomJoinPolicy joinPolicy, uint maxUsers, bool subscribeToUpdates = false)
         {
-            Models.Room created = new Models.Room(++lastRoomId, maxUsers);
+            Models.Room created = new Models.Room(++lastRoomId);
             rooms[created.ID] = created;
             return new Request<Models.Room>(created);
         }
@@ -211,13 +209,11 @@ namespace Oculus.Platform.Models
     public class LeaderboardEntry
     {
         public readonly long Score;
-        public readonly int Rank;
         public readonly User User;
 
-        internal LeaderboardEntry(long score, int rank, User user)
+        internal LeaderboardEntry(long score, User user)
         {
             Score = score;
-            Rank = rank;
             User = user;
         }
     }
@@ -235,13 +231,11 @@ namespace Oculus.Platform.Models
     public class Room
     {
         public readonly ulong ID;
-        public readonly uint MaxUsers;
         public string Description;
 
-        internal Room(ulong id, uint maxUsers)
+        internal Room(ulong id)
         {
             ID = id;
-            MaxUsers = maxUsers;
         }
     }
 }

@@ -10,14 +10,6 @@ public static class PhotonNetwork
 {
     enum State { Disconnected, Connecting, Connected }
 
-    struct BufferedRpc
-    {
-        public PhotonView view;
-        public PhotonPlayer sender;
-        public string method;
-        public object[] args;
-    }
-
     const string RegionPrefsKey = "PUNCloudBestRegion";
     const CloudRegionCode DefaultRegion = CloudRegionCode.eu;
 
@@ -27,7 +19,6 @@ public static class PhotonNetwork
     static Room currentRoom;
     static List<Room> serverRooms;
     static List<Action> pending;
-    static List<BufferedRpc> bufferedRpcs;
     static int lastViewId;
     static PhotonMono mono;
 
@@ -51,7 +42,6 @@ public static class PhotonNetwork
         currentRoom = null;
         serverRooms = new List<Room>();
         pending = new List<Action>();
-        bufferedRpcs = new List<BufferedRpc>();
         lastViewId = 0;
         mono = null;
         BackgroundTimeout = 60f;
@@ -235,7 +225,7 @@ public static class PhotonNetwork
         return true;
     }
 
-    /// <summary>Joins the first open, visible room with space (in creation order).</summary>
+    /// <summary>Joins the first open room with space (in creation order).</summary>
     public static bool JoinRandomRoom()
     {
         if (offline)
@@ -248,7 +238,7 @@ public static class PhotonNetwork
         }
         Later(() =>
         {
-            Room target = serverRooms.Find(r => r.IsOpen && r.IsVisible && r.HasSpace);
+            Room target = serverRooms.Find(r => r.IsOpen && r.HasSpace);
             if (target == null)
             {
                 Host.Broadcast("OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" });
@@ -417,33 +407,26 @@ public static class PhotonNetwork
             Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor master client: " + view);
             return;
         }
-        bufferedRpcs.RemoveAll(rpc => rpc.view == view);
         UnityEngine.Object.Destroy(targetGo);
     }
 
-    /// <summary>Clears the buffered RPCs that player sent (allowed to the master and to the player itself).</summary>
+    /// <summary>Buffered RPCs reach only late joiners, and no other client runs here: only the permission is checked.</summary>
     public static void RemoveRPCs(PhotonPlayer targetPlayer)
     {
         if (!isMasterClient && targetPlayer != player)
         {
             Debug.LogError("Error; Only the MasterClient can call RemoveRPCs for other players.");
-            return;
         }
-        bufferedRpcs.RemoveAll(rpc => rpc.sender == targetPlayer);
     }
 
     /// <summary>All* run on the local copy (online *ViaServer ones when the server echoes, next frame);
-    /// MasterClient runs here when we are master; Others* reach no local object. Buffered ones are recorded.</summary>
+    /// MasterClient runs here when we are master; Others* reach no local object.</summary>
     internal static void SendRpc(PhotonView view, string methodName, PhotonTargets target, object[] args)
     {
         if (!connected)
         {
             Debug.LogError("Could not execute RPC " + methodName + ". Client is not connected.");
             return;
-        }
-        if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered || target == PhotonTargets.AllBufferedViaServer)
-        {
-            bufferedRpcs.Add(new BufferedRpc { view = view, sender = player, method = methodName, args = args });
         }
         switch (target)
         {
@@ -506,7 +489,7 @@ public static class PhotonNetwork
 
     /// <summary>Stand-in helper: a remote client joins. With no room name it joins the local player's room
     /// (OnPhotonPlayerConnected is sent at once); with a name it joins that server room, which is made (open,
-    /// visible, 4 players, this player master) if missing. Returns null when the room is closed or full.</summary>
+    /// 4 players, this player master) if missing. Returns null when the room is closed or full.</summary>
     public static PhotonPlayer HostAddPlayer(string nickName, string roomName = null)
     {
         Room target = roomName == null ? currentRoom : (currentRoom != null && currentRoom.Name == roomName ? currentRoom : FindServerRoom(roomName));

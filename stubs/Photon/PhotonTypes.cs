@@ -7,11 +7,11 @@ using System.Runtime.ExceptionServices;
 using UnityEngine;
 using ExitGames.Client.Photon;
 
-public enum CloudRegionCode { eu, us, asia, jp, au, usw, sa, cae, kr, @in, ru, rue, none }
+public enum CloudRegionCode { eu, us, asia, jp, au, usw, none }
 
 public enum DisconnectCause { ExceptionOnConnect, DisconnectByServerTimeout }
 
-public enum PhotonLogLevel { ErrorsOnly, Informational, Full }
+public enum PhotonLogLevel { ErrorsOnly }
 
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
 
@@ -65,10 +65,8 @@ public class Room : RoomInfo
 
     public string Name { get; internal set; }
     public bool IsOpen { get; set; } = true;
-    public bool IsVisible { get; set; } = true;
     /// <summary>0 means no limit.</summary>
     public int MaxPlayers { get; set; }
-    public int PlayerCount { get { return players.Count; } }
     public Hashtable CustomProperties { get; } = new Hashtable();
 
     internal bool HasSpace { get { return MaxPlayers == 0 || players.Count < MaxPlayers; } }
@@ -90,8 +88,8 @@ public class PhotonPlayer
     public int ID { get; internal set; }
     public string NickName { get; set; }
     /// <summary>PUN's older name for NickName.</summary>
-    public string name { get { return NickName; } set { NickName = value; } }
-    public Hashtable CustomProperties { get; internal set; } = new Hashtable();
+    public string name { get { return NickName; } }
+    public Hashtable CustomProperties { get; } = new Hashtable();
 
     /// <summary>Updates the cached properties at once (a null value removes the key). With expected values the
     /// update is made only if every expected value matches.</summary>
@@ -136,13 +134,7 @@ public class PhotonStream
     readonly List<object> data = new List<object>();
     int readIndex;
 
-    internal PhotonStream(bool write)
-    {
-        isWriting = write;
-    }
-
     public bool isWriting { get; }
-    public bool isReading { get { return !isWriting; } }
 
     public void SendNext(object obj)
     {
@@ -176,7 +168,6 @@ public class PhotonView : Photon.MonoBehaviour
 
     /// <summary>The player who instantiated it; null for scene views and scene objects.</summary>
     public PhotonPlayer owner { get { return ownerPlayer; } internal set { ownerPlayer = value; } }
-    public int ownerId { get { return ownerPlayer != null ? ownerPlayer.ID : 0; } }
     public bool isSceneView { get { return ownerPlayer == null; } }
 
     public bool isMine

@@ -7,7 +7,6 @@ namespace TMPro
 {
     public enum TextAlignmentOptions
     {
-        TopLeft,
         Center
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.AI.NavMeshAgent (engine not available here): no baked mesh; the NavMesh is taken
 // as the level plane at the agent's height, so the agent moves straight (in x and z) toward its destination at
-// `speed`, stops at `stoppingDistance`, and turns toward its travel at `angularSpeed`.
+// `speed`, stops at `stoppingDistance`, and turns toward its travel at its angular speed.
 namespace UnityEngine.AI
 {
     public sealed class NavMeshAgent : Behaviour
@@ -9,8 +9,6 @@ namespace UnityEngine.AI
         private float m_Speed = 3.5f;
         [SerializeField]
         private float m_AngularSpeed = 120f;
-        [SerializeField]
-        private float m_Acceleration = 8f;
         [SerializeField]
         private float m_StoppingDistance;
         [SerializeField]
@@ -28,29 +26,10 @@ namespace UnityEngine.AI
             set { m_Speed = value; }
         }
 
-        public float angularSpeed
-        {
-            get { return m_AngularSpeed; }
-            set { m_AngularSpeed = value; }
-        }
-
-        /// <summary>Kept only; the stand-in reaches full speed at once.</summary>
-        public float acceleration
-        {
-            get { return m_Acceleration; }
-            set { m_Acceleration = value; }
-        }
-
         public float stoppingDistance
         {
             get { return m_StoppingDistance; }
             set { m_StoppingDistance = value; }
-        }
-
-        public bool updateRotation
-        {
-            get { return m_UpdateRotation; }
-            set { m_UpdateRotation = value; }
         }
 
         public bool isStopped
@@ -67,19 +46,12 @@ namespace UnityEngine.AI
         public Vector3 destination
         {
             get { return m_HasPath ? m_Destination : transform.position; }
-            set { SetDestination(value); }
-        }
-
-        public float remainingDistance
-        {
-            get { return m_HasPath ? Flat(m_Destination - transform.position).magnitude : 0f; }
         }
 
         /// <summary>The real displacement per second over the last frame (path moves and Move offsets).</summary>
         public Vector3 velocity
         {
             get { return m_Velocity; }
-            set { m_Velocity = value; }
         }
 
         /// <summary>Where the agent wants to go at full speed; zero when stopped, arrived or without a path.</summary>

@@ -67,16 +67,6 @@ namespace UnityEngine
         {
             SetBool(StringToHash(name), value);
         }
-
-        public bool GetBool(int id)
-        {
-            return GetFloat(id) != 0f;
-        }
-
-        public bool GetBool(string name)
-        {
-            return GetBool(StringToHash(name));
-        }
     }
 
     public struct AnimatorStateInfo

@@ -19,27 +19,11 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         private int m_Samples;
-        private int m_Channels;
         private int m_Frequency;
 
         public float length
         {
             get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; }
-        }
-
-        public int samples
-        {
-            get { return m_Samples; }
-        }
-
-        public int channels
-        {
-            get { return m_Channels; }
-        }
-
-        public int frequency
-        {
-            get { return m_Frequency; }
         }
 
         /// <summary>As Unity's: a clip of lengthSamples samples per channel at frequency Hz (no data is kept).</summary>
@@ -48,7 +32,6 @@ namespace UnityEngine
             AudioClip clip = new AudioClip();
             clip.name = name;
             clip.m_Samples = lengthSamples;
-            clip.m_Channels = channels;
             clip.m_Frequency = frequency;
             return clip;
         }
@@ -60,8 +43,6 @@ namespace UnityEngine
         private AudioClip m_Clip;
         [SerializeField]
         private float m_Pitch = 1f;
-        [SerializeField]
-        private float m_Volume = 1f;
         [SerializeField]
         private bool m_Loop;
         [SerializeField]
@@ -85,12 +66,6 @@ namespace UnityEngine
                 Advance();
                 m_Pitch = value;
             }
-        }
-
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp01(value); }
         }
 
         public bool loop

@@ -25,7 +25,6 @@ namespace UnityEngine
         public string tag
         {
             get { return go.tag; }
-            set { go.tag = value; }
         }
 
         /// <summary>Behaviours have their own flag; other components count as enabled.</summary>
@@ -56,7 +55,6 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) { return go.CompareTag(tag); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
@@ -92,8 +90,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled { get { return on; } }
     }
 
     public class MonoBehaviour : Behaviour

@@ -1,6 +1,6 @@
-// Stand-in for Unity's UnityEngine.PlayerPrefs (engine not available here): an int/float/string store kept in
+// Stand-in for Unity's UnityEngine.PlayerPrefs (engine not available here): an int/string store kept in
 // memory, written through to Host.PrefsFile when one is set. File format: one "type<TAB>key<TAB>value" line per
-// key, type i/f/s, key and value URI-escaped.
+// key, type i/s, key and value URI-escaped.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,18 +19,12 @@ namespace UnityEngine
             return data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static bool HasKey(string key)
@@ -67,7 +61,7 @@ namespace UnityEngine
 
         static string Code(object v)
         {
-            return v is int ? "i" : v is float ? "f" : "s";
+            return v is int ? "i" : "s";
         }
 
         /// <summary>Host.PrefsFile: null keeps the store in memory; a path replaces the store with that file's content.</summary>
@@ -91,8 +85,7 @@ namespace UnityEngine
                     continue;
                 }
                 string key = Uri.UnescapeDataString(p[1]), value = Uri.UnescapeDataString(p[2]);
-                data[key] = p[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture)
-                    : p[0] == "f" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+                data[key] = p[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture) : (object)value;
             }
         }
     }

@@ -34,14 +34,8 @@ namespace UnityEngine.SceneManagement
             this.d = d;
         }
 
-        public string name { get { return d?.name; } }
         public int buildIndex { get { return d == null ? -1 : d.index; } }
         public bool isLoaded { get { return d != null && d.loaded; } }
-
-        public bool IsValid()
-        {
-            return d != null;
-        }
 
         public GameObject[] GetRootGameObjects()
         {

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
         Self = 1,
     }
 
@@ -46,18 +45,15 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 localEulerAngles
         {
             get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         // ---- hierarchy -----------------------------------------------------------------------------------------------
 
@@ -81,8 +77,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-
         public Transform GetChild(int index)
         {
             return children[index];
@@ -101,11 +95,6 @@ namespace UnityEngine
                 }
             }
             return t;
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
         }
 
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -190,7 +179,7 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
-            position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
+            position = position + TransformDirection(translation);
         }
 
         public void Translate(float x, float y, float z)
@@ -198,16 +187,9 @@ namespace UnityEngine
             Translate(new Vector3(x, y, z));
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        public void Rotate(Vector3 eulers)
         {
-            if (relativeTo == Space.Self)
-            {
-                m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
-            }
-            else
-            {
-                rotation = Quaternion.Euler(eulers) * rotation;
-            }
+            m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)

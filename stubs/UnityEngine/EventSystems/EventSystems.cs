@@ -16,19 +16,10 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-            this.eventSystem = eventSystem;
-        }
-
-        public EventSystem eventSystem { get; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
     }
 
     public enum EventTriggerType
@@ -52,7 +43,7 @@ namespace UnityEngine.EventSystems
 
         [SerializeField] List<Entry> m_Delegates = new List<Entry>();
 
-        public List<Entry> triggers { get { return m_Delegates; } set { m_Delegates = value; } }
+        public List<Entry> triggers { get { return m_Delegates; } }
 
         /// <summary>What the event system calls when a pointer enters this object.</summary>
         public virtual void OnPointerEnter(PointerEventData eventData)
@@ -72,7 +63,7 @@ namespace UnityEngine.EventSystems
         [SerializeField] bool m_sendNavigationEvents = true;
         GameObject m_CurrentSelected;
 
-        public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
+        public bool sendNavigationEvents { get { return m_sendNavigationEvents; } }
 
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 

@@ -28,7 +28,6 @@ namespace UnityEngine
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         // t is clamped to [0, 1]; the components are not (a lerp toward a negative alpha gives a negative alpha).
         public static Color Lerp(Color a, Color b, float t)

@@ -42,7 +42,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap360(ex * Mathf.Rad2Deg), Wrap360(ey * Mathf.Rad2Deg), Wrap360(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         private static float Wrap360(float a)
@@ -189,10 +188,6 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(qv, v) * 2f;
             return v + t * q.w + Vector3.Cross(qv, t);
         }
-
-        // Approximate, as Unity's: the same rotation within a dot product of 1e-6.
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
         public override bool Equals(object other)
         {

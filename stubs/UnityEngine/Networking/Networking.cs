@@ -88,17 +88,11 @@ namespace UnityEngine.Networking
 
         public bool isServer { get { return true; } }
         public bool isClient { get { return true; } }
-        public NetworkInstanceId netId { get { return NetworkIds.Of(gameObject); } }
         public uint syncVarDirtyBits { get { return dirtyBits; } }
 
         public void SetDirtyBit(uint dirtyBit)
         {
             dirtyBits |= dirtyBit;
-        }
-
-        public void ClearAllDirtyBits()
-        {
-            dirtyBits = 0;
         }
 
         /// <summary>A changed object marks the bit dirty and updates both the field and its net id.</summary>

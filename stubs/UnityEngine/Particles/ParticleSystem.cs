@@ -109,15 +109,6 @@ namespace UnityEngine
             }
         }
 
-        public int particleCount
-        {
-            get
-            {
-                Advance();
-                return Live.Count;
-            }
-        }
-
         /// <summary>Plays this system and the ones below it; a paused one resumes, a stopped one starts over.</summary>
         public void Play()
         {

@@ -76,8 +76,6 @@ namespace UnityEngine
     {
         [SerializeField]
         private float m_Radius = 0.5f;
-        [SerializeField]
-        private Vector3 m_Center;
 
         public float radius
         {
@@ -85,17 +83,11 @@ namespace UnityEngine
             set { m_Radius = value; }
         }
 
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
         internal override Physics.Shape GetShape()
         {
             Vector3 s = LossyScale();
             float r = m_Radius * System.Math.Max(s.x, System.Math.Max(s.y, s.z));
-            return Physics.Shape.Sphere(this, WorldCenter(m_Center), r);
+            return Physics.Shape.Sphere(this, WorldCenter(Vector3.zero), r);
         }
     }
 
@@ -192,6 +184,5 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
     }
 }

@@ -5,10 +5,7 @@ namespace UnityEngine
     [System.Flags]
     public enum DepthTextureMode
     {
-        None = 0,
-        Depth = 1,
-        DepthNormals = 2,
-        MotionVectors = 4
+        Depth = 1
     }
 
     public class Camera : Behaviour
@@ -45,9 +42,9 @@ namespace UnityEngine
         }
 
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public float aspect { get { return m_Aspect; } set { m_Aspect = value; } }
-        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
+        public float aspect { get { return m_Aspect; } }
+        public float nearClipPlane { get { return m_NearClipPlane; } }
+        public float farClipPlane { get { return m_FarClipPlane; } }
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
         public DepthTextureMode depthTextureMode { get { return m_DepthTextureMode; } set { m_DepthTextureMode = value; } }
         public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }

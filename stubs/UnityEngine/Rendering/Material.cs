@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Material and Shader (engine not available here): a material is a
-// property store; Shader keeps global values and keywords that tests can read back.
+// property store; Shader keeps global floats, vectors and keywords that tests can read back.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
-        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<int, Vector2> offsets = new Dictionary<int, Vector2>();
 
         public Material(Shader shader)
@@ -21,7 +20,6 @@ namespace UnityEngine
             shader = source.shader;
             renderQueue = source.renderQueue;
             colors = new Dictionary<int, Color>(source.colors);
-            floats = new Dictionary<int, float>(source.floats);
             offsets = new Dictionary<int, Vector2>(source.offsets);
         }
 
@@ -44,15 +42,6 @@ namespace UnityEngine
 
         public void SetColor(int nameID, Color value) { colors[nameID] = value; }
 
-        public float GetFloat(string name)
-        {
-            float value;
-            floats.TryGetValue(Shader.PropertyToID(name), out value);
-            return value;
-        }
-
-        public void SetFloat(string name, float value) { floats[Shader.PropertyToID(name)] = value; }
-
         public Vector2 GetTextureOffset(string name)
         {
             Vector2 value;
@@ -66,28 +55,9 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-        static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
         static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
         static readonly Dictionary<string, Vector4> globalVectors = new Dictionary<string, Vector4>();
-        static readonly Dictionary<string, Color> globalColors = new Dictionary<string, Color>();
         static readonly HashSet<string> keywords = new HashSet<string>();
-
-        Shader(string name)
-        {
-            this.name = name;
-        }
-
-        /// <summary>One shader object per name.</summary>
-        public static Shader Find(string name)
-        {
-            Shader shader;
-            if (!shaders.TryGetValue(name, out shader))
-            {
-                shader = new Shader(name);
-                shaders[name] = shader;
-            }
-            return shader;
-        }
 
         public static int PropertyToID(string name)
         {
@@ -118,14 +88,8 @@ namespace UnityEngine
             return value;
         }
 
-        public static void SetGlobalColor(string name, Color value) { globalColors[name] = value; }
-
-        public static Color GetGlobalColor(string name)
-        {
-            Color value;
-            globalColors.TryGetValue(name, out value);
-            return value;
-        }
+        // Nothing reads a global colour back (no renderer here), so none is kept.
+        public static void SetGlobalColor(string name, Color value) { }
 
         public static void EnableKeyword(string keyword) { keywords.Add(keyword); }
 
@@ -137,7 +101,6 @@ namespace UnityEngine
         {
             globalFloats.Clear();
             globalVectors.Clear();
-            globalColors.Clear();
             keywords.Clear();
         }
     }

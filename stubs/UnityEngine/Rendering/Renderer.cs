@@ -76,7 +76,6 @@ namespace UnityEngine
                 m_Materials = list;
                 return (Material[])list.Clone();
             }
-            set { m_Materials = (Material[])value.Clone(); }
         }
     }
 
@@ -88,12 +87,6 @@ namespace UnityEngine
     {
         [SerializeField] Vector3[] m_Positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { System.Array.Resize(ref m_Positions, value); }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= m_Positions.Length)
@@ -104,11 +97,6 @@ namespace UnityEngine
             Vector3[] list = (Vector3[])m_Positions.Clone();
             list[index] = position;
             m_Positions = list;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
         }
     }
 
