@@ -7,14 +7,6 @@ using static CombatTests;
 
 public class CombatRuleTests : GameTest
 {
-    /// <summary>Up the road until the first spawner's infantry is out and locked; returns its Health.</summary>
-    static Health FirstInfantry(MechPlayerController p)
-    {
-        Drive(0f, 1f, 3.2f);
-        Run(2.5f);
-        return p.lockIcon.currentTarget.GetComponent<Health>();
-    }
-
     [Fact]
     public void AnEnemyTakesOneHitPerFrameAPlayerEveryHit()
     {

@@ -26,6 +26,14 @@ public class CombatTests : GameTest
         return Manager.localPlayer;
     }
 
+    /// <summary>Up the road until the first spawner's infantry is out and locked; returns its Health.</summary>
+    internal static Health FirstInfantry(MechPlayerController p)
+    {
+        Drive(0f, 1f, 3.2f);
+        Run(2.5f);
+        return p.lockIcon.currentTarget.GetComponent<Health>();
+    }
+
     internal static float Health(MechPlayerController p)
     {
         return p.GetComponent<Player_SyncHealth>().health;
@@ -117,9 +125,7 @@ public class CombatTests : GameTest
     public void J14_ParticleHitsBlastsAndAProjectileDamageOnceAndHitNumbersFade()
     {
         MechPlayerController p = Play(1, 0, true);
-        Drive(0f, 1f, 3.2f);
-        Run(2.5f);
-        Health infantry = p.lockIcon.currentTarget.GetComponent<Health>();
+        Health infantry = FirstInfantry(p);
         Host.SetButton("ButtonR", true);
         Run(0.05f);
         Host.SetButton("ButtonR", false);
@@ -155,9 +161,7 @@ public class CombatTests : GameTest
     public void J15_InfantryEngagesWithinRangeFiresAndDiesBleeding()
     {
         MechPlayerController p = Play(1, 0, true);
-        Drive(0f, 1f, 3.2f);
-        Run(2.5f);
-        EnemyInfantry infantry = p.lockIcon.currentTarget.GetComponent<EnemyInfantry>();
+        EnemyInfantry infantry = FirstInfantry(p).GetComponent<EnemyInfantry>();
         Assert.Null(Field<Transform>(infantry, "target"));
         Drive(0f, 1f, 1.5f);
         Run(0.5f);
@@ -178,9 +182,7 @@ public class CombatTests : GameTest
     public void J16_EnemyHealthShowsItsBarDiesOnceAndTellsItsSpawnerShieldFlashes()
     {
         MechPlayerController p = Play(1, 0, true);
-        Drive(0f, 1f, 3.2f);
-        Run(2.5f);
-        Health infantry = p.lockIcon.currentTarget.GetComponent<Health>();
+        Health infantry = FirstInfantry(p);
         Enemy_Spawner spawner = infantry.parent;
         Host.SetButton("ButtonR", true);
         Run(0.05f);
