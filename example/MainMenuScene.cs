@@ -1,7 +1,9 @@
 // The start's MainMenu scene (host code, not the game's): the managers, menus, camera rig and pointer the game's
 // scripts find, built from the game's own components and wired as an inspector would. Art and sound are blanks.
+using System;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Wiring;
@@ -115,19 +117,18 @@ public static class MainMenuScene
         Add<AnyKeyMainMenu>(intro, "VRimage", Img("VR", intro), "imageControllerRequired", Img("ControllerRequired", intro));
         Img("PressAnyKey", intro).gameObject.AddComponent<Glow_Blink>();
 
-        // MENU_MAIN: the mode buttons; holding Fire1 10 s on the hidden dev button opens the dev menu.
+        // MENU_MAIN: the mode buttons (a pointer on one beeps); holding Fire1 10 s on the hidden dev button opens the dev menu.
         GameObject panel = Ui("Panel", menuMain);
         panel.AddComponent<Transform_Scale_On_Enable>();
-        foreach (string name in new[] { "Campaign", "Online", "Endless", "Options", "Scores", "Help", "Exit" })
+        foreach ((string name, UnityAction click) in new (string, UnityAction)[] { ("Campaign", On(m => m.SingleMenu())),
+            ("Online", On(m => m.MultiMenu())), ("Endless", On(m => m.EndlessMenu())), ("Options", On(m => m.MenuOptions())),
+            ("Scores", On(m => m.MenuScore())), ("Help", On(m => m.HelpMenu())), ("Exit", On(m => m.MenuExit())) })
         {
-            GameObject b = Btn(name, panel).gameObject;
+            GameObject b = Btn(name, panel, click).gameObject;
             b.AddComponent<EventTrigger>();
             b.AddComponent<Highlight_Noise_UI>();
-            b.AddComponent<VRButton>();
         }
-        Button devButton = Btn("Dev", menuMain);
-        devButton.onClick.AddListener(() => PhotonNetworkManager.photonNetworkManager.MenuDev());
-        devButton.gameObject.AddComponent<Debug_Button>();
+        Btn("Dev", menuMain, On(m => m.MenuDev())).gameObject.AddComponent<Debug_Button>();
         Img("RemoteRequired", menuMain).gameObject.AddComponent<EnableDisableRemote>();
 
         // MENU_SINGLE: the campaign intro until stage 0 is done, then the level buttons (level n opens after stage n-1).
@@ -135,44 +136,59 @@ public static class MainMenuScene
         campaignIntro.AddComponent<Map_Enable_Level1>();
         Add<ShowIntro>(single, "levels", levels, "intro", campaignIntro);
         single.AddComponent<Return_Main_Menu>();
+        // A pointer on a stage button highlights its marker on the island.
         for (int n = 1; n <= 7; n++)
         {
-            GameObject b = Btn("Level_" + n, levels).gameObject;
-            Add<Stage_Status>(b, "level", n, "enableLevel", n - 1, "CampaignScore_Completed", Img("Completed", b),
+            int level = n;
+            GameObject b = Btn("Level_" + n, levels, On(m => m.LoadLevel(level))).gameObject;
+            Stage_Status status = Add<Stage_Status>(b, "level", n, "enableLevel", n - 1, "CampaignScore_Completed", Img("Completed", b),
                 "CampaignScore_TimeLimit", Img("TimeLimit", b), "CampaignScore_NoRespawn", Img("NoRespawn", b),
                 "CampaignScore_Perfect", Img("Perfect", b), "CampaignScore_Score", Txt("Score", b),
                 "selectedColor", Color.white, "deSelectedColor", new Color(0.5f, 0.5f, 0.5f, 1f));
-            b.AddComponent<HighlightStage>();
+            HighlightStage highlight = b.AddComponent<HighlightStage>();
+            Pointer(b, EventTriggerType.PointerEnter, status.PointerEnter);
+            Pointer(b, EventTriggerType.PointerEnter, () => highlight.Highlight(level));
+            Pointer(b, EventTriggerType.PointerExit, status.PointerExit);
         }
 
-        // MENU_CHARACTER: a button per mech, opened by campaign progress; online, a countdown picks mech 0.
+        // MENU_CHARACTER: a button per mech (it lights up under the pointer), opened by campaign progress; a click picks
+        // that mech and deploys it. Online, a countdown picks mech 0.
         for (int i = 0; i < 3; i++)
         {
-            Add<Character_Status>(Btn("Mech_" + i, character).gameObject, "enableLevel", 2 * i);
+            int mech = i;
+            GameObject b = Btn("Mech_" + i, character, On(m => m.SelectCharacter(mech)), On(m => m.RespawnPlayer())).gameObject;
+            Add<Character_Status>(b, "enableLevel", 2 * i);
+            VRButton vr = Add<VRButton>(b, "enabledImage", new Sprite(), "disabledImage", new Sprite(), "highlightedImage", new Sprite());
+            Pointer(b, EventTriggerType.PointerEnter, vr.PointerEnter);
+            Pointer(b, EventTriggerType.PointerExit, vr.PointerLeave);
         }
         Add<MultiPlayer_Waiting_CharacterSelect>(character, "audioSource", Source(character));
         Countdown(character.GetComponent<MultiPlayer_Waiting_CharacterSelect>());
 
         // MENU_MULTI: the lobby, its buttons shown once connected.
         GameObject connected = Ui("Connected", multi);
-        Btn("Join", connected);
-        Btn("Create", connected);
-        Btn("Region", connected);
+        Btn("Join", connected, On(m => m.JoinGame()));
+        Btn("Create", connected, On(m => m.MultiLevelMenu()));
+        Btn("Region", connected, On(m => m.RegionMenu()));
         Add<Multiplayer_Only>(multi, "connectedObjects", new[] { connected }, "disconnectedObjects", new[] { Txt("Connecting", multi).gameObject });
         Txt("Region", multi).gameObject.AddComponent<GetRegion>();
         multi.AddComponent<Return_Main_Menu>();
 
         // MENU_MULTI_WAIT: the waiting room.
         Add<MultiPlayer_Waiting_Room>(multiWait, "audioSource", Source(multiWait), "reaminingStatus", Txt("Remaining", multiWait),
-            "continueButton", Btn("Continue", multiWait), "friendsButton", Btn("InviteFriends", multiWait),
+            "continueButton", Btn("Continue", multiWait, On(m => m.StartMatch())),
+            "friendsButton", Btn("InviteFriends", multiWait, On(m => m.InviteFriends())),
             "pleaseWait", Txt("PleaseWait", multiWait).gameObject);
         Countdown(multiWait.GetComponent<MultiPlayer_Waiting_Room>());
         multiWait.AddComponent<Return_Multi_Menu>();
 
         // MENU_MULTI_LEVEL: match stages 9 and 10, player counts.
-        foreach (string name in new[] { "Level_9", "Level_10", "Players_2", "Players_3", "Players_4" })
+        Btn("Level_9", multiLevel, On(m => m.CreateNewMultiGame(9)));
+        Btn("Level_10", multiLevel, On(m => m.CreateNewMultiGame(10)));
+        for (int n = 2; n <= 4; n++)
         {
-            Btn(name, multiLevel);
+            int players = n;
+            Btn("Players_" + n, multiLevel, On(m => m.SetPlayers(players)));
         }
         multiLevel.AddComponent<Return_Multi_Menu>();
 
@@ -213,13 +229,15 @@ public static class MainMenuScene
             "score", Txt("Kills", groups[2]));
 
         // MENU_EXIT, MENU_DEV, MENU_OPTIONS, MENU_REGION, MENU_SCORE, MENU_ENDLESS.
-        Btn("Quit", exit);
+        Btn("Quit", exit, On(m => m.Quit()));
         exit.AddComponent<Return_Main_Menu>();
-        Btn("AntiAliasing", dev).gameObject.AddComponent<Set_AA_Dev>();
-        Add<Set_RenderScale_Dev>(Btn("RenderScale", dev).gameObject, "renderScale", new[] { 1f, 1.25f, 1.5f, 0.75f });
-        Btn("MeshFPS", dev).onClick.AddListener(() => meshFps.GetComponent<MeshFPSCounter>().Change());
-        Btn("DebugReset", dev);
-        Btn("DebugUnlock", dev);
+        Button aa = Btn("AntiAliasing", dev);
+        aa.onClick.AddListener(aa.gameObject.AddComponent<Set_AA_Dev>().Change);
+        Button renderScale = Btn("RenderScale", dev);
+        renderScale.onClick.AddListener(Add<Set_RenderScale_Dev>(renderScale.gameObject, "renderScale", new[] { 1f, 1.25f, 1.5f, 0.75f }).Change);
+        Btn("MeshFPS", dev, () => meshFps.GetComponent<MeshFPSCounter>().Change());
+        Btn("DebugReset", dev, On(m => m.DebugReset()));
+        Btn("DebugUnlock", dev, On(m => m.DebugUnlock()));
         GameObject fpsText = Txt("FPS", dev).gameObject;
         fpsText.AddComponent<FPS_to_Text>();
         fpsText.AddComponent<FPSDisplay>();
@@ -229,15 +247,18 @@ public static class MainMenuScene
         Add<MuteChannel>(Switch(options, "Music", "MusicMuted").gameObject, "audioMixer", mixer, "channelName", "Music_Volume");
         Add<MuteChannel>(Switch(options, "Effects", "EffectsMuted").gameObject, "audioMixer", mixer, "channelName", "FX_Volume");
         GameObject quality = Ui("Quality", options);
-        Add<RenderQualitySwitch>(quality, "highestButton", Btn("Highest", quality), "highButton", Btn("High", quality),
-            "medButton", Btn("Medium", quality), "lowButton", Btn("Low", quality));
+        Button Level(string name, int level) => Btn(name, quality, () => quality.GetComponent<RenderQualitySwitch>().ChangeQuality(level));
+        Add<RenderQualitySwitch>(quality, "highestButton", Level("Highest", 4), "highButton", Level("High", 3),
+            "medButton", Level("Medium", 2), "lowButton", Level("Low", 1));
         options.AddComponent<Return_Main_Menu>();
         foreach (CloudRegionCode code in new[] { CloudRegionCode.usw, CloudRegionCode.us, CloudRegionCode.eu, CloudRegionCode.asia, CloudRegionCode.jp, CloudRegionCode.au })
         {
             Button button = Btn("Region_" + code, region);
             button.onClick.AddListener(Add<SelectRegion>(button.gameObject, "regionCode", code).ChangeRegion);
         }
-        Ui("ClearRegion", region, false).AddComponent<ClearRegionPrefs>();
+        GameObject clearRegion = Ui("ClearRegion", region, false);
+        clearRegion.AddComponent<ClearRegionPrefs>();
+        Btn("Clear", region, () => clearRegion.SetActive(true));
         Txt("Region", region).gameObject.AddComponent<GetRegion>();
         region.AddComponent<Return_Multi_Menu>();
         GameObject[] scoreMedals = new GameObject[4];
@@ -250,7 +271,7 @@ public static class MainMenuScene
             "campaignSprite", new Sprite(), "multiSprite", new Sprite());
         score.AddComponent<Return_Main_Menu>();
         Add<Endless_Score_Table>(endless, "scores1to5", Txt("Scores1", endless), "scores6to10", Txt("Scores2", endless));
-        Btn("Level_8", endless);
+        Btn("Level_8", endless, On(m => m.LoadLevel(8)));
         endless.AddComponent<Return_Main_Menu>();
 
         AudioClip[] tracks = new AudioClip[21];
@@ -301,11 +322,36 @@ public static class MainMenuScene
         return Ui(name, parent).AddComponent<Text>();
     }
 
-    static Button Btn(string name, GameObject parent)
+    /// <summary>A button whose onClick makes these calls, as the scene's persistent calls do.</summary>
+    static Button Btn(string name, GameObject parent, params UnityAction[] clicks)
     {
         GameObject go = Ui(name, parent);
         go.AddComponent<Image>();
-        return go.AddComponent<Button>();
+        Button button = go.AddComponent<Button>();
+        foreach (UnityAction click in clicks)
+        {
+            button.onClick.AddListener(click);
+        }
+        return button;
+    }
+
+    /// <summary>A call on the scene's PhotonNetworkManager, for a button.</summary>
+    static UnityAction On(Action<PhotonNetworkManager> call)
+    {
+        return () => call(PhotonNetworkManager.photonNetworkManager);
+    }
+
+    /// <summary>An entry of the object's EventTrigger (added if absent) that makes this call.</summary>
+    static void Pointer(GameObject go, EventTriggerType type, UnityAction call)
+    {
+        EventTrigger trigger = go.GetComponent<EventTrigger>();
+        if (trigger == null)
+        {
+            trigger = go.AddComponent<EventTrigger>();
+        }
+        EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
+        entry.callback.AddListener(data => call());
+        trigger.triggers.Add(entry);
     }
 
     static AudioSource Source(GameObject go)
@@ -318,7 +364,9 @@ public static class MainMenuScene
     static UI_ON_OFF Switch(GameObject parent, string name, string pref)
     {
         GameObject go = Ui(name, parent);
-        return Add<UI_ON_OFF>(go, "on", Btn("On", go), "off", Btn("Off", go), "playerPrefValue", pref);
+        UI_ON_OFF onOff = null;
+        onOff = Add<UI_ON_OFF>(go, "on", Btn("On", go, () => onOff.Click(true)), "off", Btn("Off", go, () => onOff.Click(false)), "playerPrefValue", pref);
+        return onOff;
     }
 
     static void Countdown(MonoBehaviour countdown)

@@ -49,7 +49,8 @@ public static partial class Prefabs
         DeadWalker = Host.BuildPrefab(() => Wreck("DeadWalker", new Vector3(0.2f, 0.1f, 0.2f)));
         LayerMask atEnemies = Layers.Mask(Layers.Enemy, Layers.RemotePlayer);
         LayerMask atPlayer = Layers.Mask(Layers.Player, Layers.Shield);
-        MechBullet = Host.BuildPrefab(() => Bullet("MechBullet", atEnemies, false));
+        // The mech's shots reach as far as its aim help fires (5 m from the turret, MechPlayerController).
+        MechBullet = Host.BuildPrefab(() => Bullet("MechBullet", atEnemies, false, 5f));
         InfantryBullet = Host.BuildPrefab(() => Bullet("InfantryBullet", atPlayer, false));
         TankBullet = Host.BuildPrefab(() => Bullet("TankBullet", atPlayer, true));
         WalkerBullet = Host.BuildPrefab(() => Bullet("WalkerBullet", atPlayer, false));
@@ -205,7 +206,7 @@ public static partial class Prefabs
 
     /// <summary>A weapon's particle system with Particle_Fire_System (its first child holds the impact sound).
     /// withBlast: hits do area damage through a hit-particle child, as the tank's shells.</summary>
-    static GameObject Bullet(string name, LayerMask targets, bool withBlast)
+    static GameObject Bullet(string name, LayerMask targets, bool withBlast, float range = 4f)
     {
         GameObject go = Wiring.Obj(name);
         ParticleSystem system = Particles(go, 1f, true, false, 0.5f);
@@ -222,7 +223,7 @@ public static partial class Prefabs
             "soundSourceImpact", new[] { Wiring.Clip(name + " impact", 0.3f) }, "soundSourceHit", new[] { Wiring.Clip(name + " hit", 0.3f) },
             "soundWaterHit", Wiring.Clip("water hit", 0.3f), "soundReload", Wiring.Clip("reload", 1f),
             "hitLayerMask", targets, "hitRange", 0.3f, "hitParticle", blast);
-        Wiring.Add<ParticleHits>(go, "mask", targets, "subEmitter", blast);
+        Wiring.Add<ParticleHits>(go, "mask", targets, "subEmitter", blast, "range", range);
         return go;
     }
 

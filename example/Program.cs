@@ -44,23 +44,25 @@ public static class Program
     static void Run(string command)
     {
         string[] p = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        KeyCode key = KeyCode.Escape;
         try
         {
             switch (p[0])
             {
-                case "key": Host.PressAnyKey(); break;
+                case "key": if (p.Length > 1) Host.SetKey(key = Enum.Parse<KeyCode>(p[1]), true); else Host.PressAnyKey(); break;
                 case "move": Host.SetAxis("HorizontalL", F(p[1])); Host.SetAxis("VerticalL", F(p[2])); break;
                 case "aim": Host.SetAxis("HorizontalR", F(p[1])); Host.SetAxis("VerticalR", F(p[2])); break;
                 case "fire": case "special": case "reload": Host.SetButton(Buttons[p[0]], true); break;
+                case "hold": Host.SetButton(p[1], true); break;
                 case "release": Host.SetButton(Buttons.TryGetValue(p[1], out string b) ? b : p[1], false); break;
                 case "back": Host.SetKey(KeyCode.Escape, true); break;
                 case "wait": Host.Run(F(p[1])); break;
                 case "remote": PhotonNetwork.HostAddPlayer(p[1], PhotonNetwork.inRoom && !PhotonNetwork.offlineMode ? null : p[1] + "'s match"); break;
-                case "leave": PhotonNetwork.HostRemovePlayer(Array.Find(PhotonNetwork.playerList, x => x.NickName == p[1])); break;
-                case "master": PhotonNetwork.HostSetMasterClient(Array.Find(PhotonNetwork.playerList, x => x.NickName == p[1])); break;
+                case "leave": case "master": Player(p[0], p[1]); break;
                 case "fail": PhotonNetwork.HostFailConnection(); break;
                 case "headset": DetectHeadset.HostHeadsetConnected = p[1] == "on"; break;
-                case "press": PhotonNetworkManager.photonNetworkManager.transform.Find("MENUS/" + p[1]).GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); break;
+                case "press": if (!Start.Press(p[1])) Console.WriteLine("  no button " + p[1]); break;
+                case "point": if (!Start.Point(p[1])) Console.WriteLine("  no button " + p[1]); break;
                 default: Start.Call(p[0], p[1..]); break;
             }
         }
@@ -70,7 +72,25 @@ public static class Program
             Console.WriteLine("  error: " + inner.GetType().Name + ": " + inner.Message);
         }
         Host.Run(0.1f);
-        Host.SetKey(KeyCode.Escape, false);
+        Host.SetKey(key, false);
+    }
+
+    /// <summary>That phone leaves the local room, or the server makes it the room's host.</summary>
+    static void Player(string command, string name)
+    {
+        PhotonPlayer player = Array.Find(PhotonNetwork.playerList, x => x.NickName == name);
+        if (player == null)
+        {
+            Console.WriteLine("  no player " + name);
+        }
+        else if (command == "leave")
+        {
+            PhotonNetwork.HostRemovePlayer(player);
+        }
+        else
+        {
+            PhotonNetwork.HostSetMasterClient(player);
+        }
     }
 
     static float F(string s)

@@ -1,15 +1,19 @@
 // The start's entry points (host code, not the game's): registers the prefabs and every scene the game loads by
-// name, boots the MainMenu, and reads back what the console and the tests show (menu, Information, state).
+// name, boots the MainMenu, reads back what the console and the tests show (menu, Information, state), and clicks and
+// points at the menus' buttons as the player does.
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Start
 {
+    static EventTrigger pointed;
+
     public static void Register()
     {
         Prefabs.Build();
@@ -62,5 +66,42 @@ public static class Start
             throw new ArgumentException("no command or PhotonNetworkManager method " + method + " with " + args.Length + " argument(s)");
         }
         m.Invoke(PhotonNetworkManager.photonNetworkManager, m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+    }
+
+    /// <summary>Clicks the button at that path under the menus as a player does (only a live, interactable one acts);
+    /// false when there is no button there.</summary>
+    public static bool Press(string path)
+    {
+        Button button = UnderMenus<Button>(path);
+        if (button == null)
+        {
+            return false;
+        }
+        button.Press();
+        return true;
+    }
+
+    /// <summary>The pointer moves onto the object at that path under the menus: it leaves the one pointed at before
+    /// and enters this one. False when nothing shown there takes pointer events.</summary>
+    public static bool Point(string path)
+    {
+        EventTrigger trigger = UnderMenus<EventTrigger>(path);
+        if (trigger == null || !trigger.gameObject.activeInHierarchy)
+        {
+            return false;
+        }
+        if (pointed != null)
+        {
+            pointed.OnPointerExit(new PointerEventData());
+        }
+        pointed = trigger;
+        trigger.OnPointerEnter(new PointerEventData());
+        return true;
+    }
+
+    static T UnderMenus<T>(string path) where T : Component
+    {
+        Transform t = PhotonNetworkManager.photonNetworkManager.transform.Find("MENUS/" + path);
+        return t == null ? null : t.GetComponent<T>();
     }
 }

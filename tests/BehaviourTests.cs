@@ -273,20 +273,22 @@ public class BehaviourTests : GameTest
         // No touch controller or remote: "remote required" shows; the remote's objects and the touch help don't.
         Assert.True(Probe.In<Image>("MENU_MAIN", "RemoteRequired").enabled);
         Assert.False(Cam("GearVRRemote").gameObject.activeSelf || GameTest.MenuObject("MENU_HELP").transform.Find("TouchHelp").gameObject.activeSelf);
-        // Pointing at a button beeps, unless it can't be pressed; a VR button also lights up.
-        GameObject campaign = panel.Find("Campaign").gameObject;
+        // Pointing at a button beeps, unless it can't be pressed; a VR button also lights up until the pointer leaves.
         AudioSource beeps = GameTest.Field<AudioSource>(UI_Sounds.uiSounds, "audioSourceBeeps");
-        campaign.GetComponent<EventTrigger>().OnPointerEnter(null);
+        Start.Point("MENU_MAIN/Panel/Campaign");
         Assert.True(beeps.isPlaying && beeps.clip.name == "audioHighlight");
         beeps.Stop();
-        campaign.GetComponent<Button>().interactable = false;
-        campaign.GetComponent<EventTrigger>().OnPointerEnter(null);
+        panel.Find("Campaign").GetComponent<Button>().interactable = false;
+        Start.Point("MENU_MAIN/Panel/Campaign");
         Assert.False(beeps.isPlaying);
-        Sprite lit = new Sprite();
-        Wiring.Set(campaign.GetComponent<VRButton>(), "highlightedImage", lit).PointerEnter();
-        Assert.True(beeps.isPlaying && campaign.GetComponent<Image>().sprite == lit);
+        Call("CharacterMenu");
+        VRButton mech = Probe.In<VRButton>("MENU_CHARACTER", "Mech_0");
+        Start.Point("MENU_CHARACTER/Mech_0");
+        Assert.True(beeps.isPlaying && mech.GetComponent<Image>().sprite == GameTest.Field<Sprite>(mech, "highlightedImage"));
+        Start.Point("MENU_CHARACTER/Mech_1");
+        Assert.Same(GameTest.Field<Sprite>(mech, "enabledImage"), mech.GetComponent<Image>().sprite);
+        Call("MainMenuShow");
         Button options = panel.Find("Options").GetComponent<Button>();
-        options.onClick.AddListener(Manager.MenuOptions);
         Find("EventSystem").GetComponent<EventSystem>().SetSelectedGameObject(options.gameObject);
         Host.SetButton("Submit", true);
         Host.Frame();
@@ -323,7 +325,7 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void CampaignMapEasesInHighlightsAStageAndLevelClearScalesIn()
+    public void CampaignMapEasesInAndLevelClearScalesIn()
     {
         PlayerPrefsX.SetBool("TutorialCompleted", true);
         Tutorial(1f / 60f);
@@ -334,8 +336,6 @@ public class BehaviourTests : GameTest
         Assert.InRange(map.position.z, start + 0.2f, 0f);
         Run(2f);
         Near(new Vector3(0f, 8f, -2f), Camera.main.transform.localPosition, 0.1f);
-        Probe.In<HighlightStage>("MENU_SINGLE", "Levels/Level_3").Highlight(3);
-        Assert.Equal(new[] { false, false, true, false }, Enumerable.Range(1, 4).Select(i => map.Find("Highlight_" + i).gameObject.activeSelf));
         Call("LoadLevel", 1);
         Run(1f);
         Call("SelectCharacter", 0);

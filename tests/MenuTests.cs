@@ -1,5 +1,6 @@
 // J2-J10: the menus, the campaign, a level played, cleared and lost, endless and the leaderboards, driven as the
 // start's commands drive them.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -135,8 +136,9 @@ public class MenuTests : GameTest
         Assert.True(levels.gameObject.activeSelf);
         Assert.True(levels.Find("Level_1").GetComponent<Button>().interactable);
         Assert.False(levels.Find("Level_2").GetComponent<Button>().interactable);
-        levels.Find("Level_1").GetComponent<Stage_Status>().PointerEnter();
-        Assert.True(GameObject.Find("Highlight_1").activeSelf);
+        Assert.True(Start.Point("MENU_SINGLE/Levels/Level_1"));
+        Transform map = GameObject.Find("Island").transform.Find("Map");
+        Assert.Equal(new[] { true, false, false }, Enumerable.Range(1, 3).Select(i => map.Find("Highlight_" + i).gameObject.activeSelf));
     }
 
     [Fact]

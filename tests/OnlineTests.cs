@@ -61,7 +61,7 @@ public class OnlineTests : GameTest
         Assert.False(M("MENU_MULTI/Connecting").gameObject.activeSelf);
         Call("RegionMenu");
         Assert.Equal("usw", T("MENU_REGION/Region"));
-        M("MENU_REGION/Region_jp").GetComponent<Button>().onClick.Invoke();
+        Start.Press("MENU_REGION/Region_jp");
         Run(3f);
         Assert.StartsWith("jp server", Info());
         Call("RegionMenu");
@@ -92,7 +92,7 @@ public class OnlineTests : GameTest
         Assert.Equal("MENU_MAIN", Menu());
 
         Call("RegionMenu");
-        M("MENU_REGION/ClearRegion").gameObject.SetActive(true);
+        Start.Press("MENU_REGION/Clear");
         Run(0.1f);
         Assert.False(PlayerPrefs.HasKey("PUNCloudBestRegion"));
         Run(2f);
@@ -366,7 +366,7 @@ public class OnlineTests : GameTest
         Run(0.1f);
         Assert.True(listen.enabled);
         Call("MenuOptions");
-        M("MENU_OPTIONS/Voice").GetComponent<UI_ON_OFF>().Click(true);
+        Start.Press("MENU_OPTIONS/Voice/On");
         Run(0.1f);
         Assert.False(recorder.Transmit);
         Assert.Equal("Voice Chat Disabled", Info());

@@ -57,13 +57,13 @@ public class OptionsTests : GameTest
         Assert.Equal(0f, Volume("Music_Volume"));
         foreach (string name in new[] { "Aim", "Voice", "Music" })
         {
-            Switch(name).Click(true);
+            Assert.True(Start.Press("MENU_OPTIONS/" + name + "/On"));
         }
         Run(0.1f);
         Assert.False(AimOptionEnableDisable.aimOption || Voice_EnabledDisable.voiceEnabled);
         Assert.Equal((-80f, 0f), (Volume("Music_Volume"), Volume("FX_Volume")));
         Assert.Equal((1, 1, 1, 0), (PlayerPrefs.GetInt("AimOption"), PlayerPrefs.GetInt("VoiceDisabled"), PlayerPrefs.GetInt("MusicMuted"), PlayerPrefs.GetInt("EffectsMuted")));
-        Assert.True(GameTest.Field<Button>(Switch("Music"), "on").interactable && !GameTest.Field<Button>(Switch("Music"), "off").interactable);
+        Assert.True(!GameTest.Field<Button>(Switch("Music"), "on").interactable && GameTest.Field<Button>(Switch("Music"), "off").interactable);
         Assert.Equal("audioSelect", GameTest.Field<AudioSource>(UI_Sounds.uiSounds, "audioSourceBeeps").clip.name);
     }
 
@@ -73,7 +73,7 @@ public class OptionsTests : GameTest
         PlayerPrefs.SetInt("EffectsMuted", 1);
         PlayerPrefs.SetInt("AimOption", 1);
         Open("MenuOptions");
-        Assert.True(Switch("Effects").value && !GameTest.Field<Button>(Switch("Effects"), "off").interactable);
+        Assert.True(Switch("Effects").value && !GameTest.Field<Button>(Switch("Effects"), "on").interactable);
         Assert.Equal((-80f, false), (Volume("FX_Volume"), AimOptionEnableDisable.aimOption));
         Call("MenuDev");
         PlayerPrefs.SetInt("EffectsMuted", 0);
@@ -91,14 +91,14 @@ public class OptionsTests : GameTest
         Assert.Equal("RenderScale set to:1", Info());
         Open("MenuOptions");
         Assert.False(GameTest.Field<Button>(Quality(), "highButton").interactable);
-        Quality().ChangeQuality(4);
+        Start.Press("MENU_OPTIONS/Quality/Highest");
         Assert.Equal((4, 4), (QualitySettings.GetQualityLevel(), PlayerPrefs.GetInt("Quality")));
         Assert.True(!GameTest.Field<Button>(Quality(), "highestButton").interactable && GameTest.Field<Button>(Quality(), "highButton").interactable);
 
         Call("MenuDev");
-        Probe.In<Set_AA_Dev>("MENU_DEV", "AntiAliasing").Change();
+        Start.Press("MENU_DEV/AntiAliasing");
         Assert.Equal((2, "Antialiasing set to:2"), (QualitySettings.antiAliasing, Info()));
-        Probe.In<Set_RenderScale_Dev>("MENU_DEV", "RenderScale").Change();
+        Start.Press("MENU_DEV/RenderScale");
         Assert.Equal((1.25f, "RenderScale set to:1.25"), (XRSettings.eyeTextureResolutionScale, Info()));
         // F shows the FPS reading (and blanks it again); the dev text smooths frame times.
         Probe.Press(KeyCode.F);
@@ -110,7 +110,7 @@ public class OptionsTests : GameTest
         Assert.Equal("", Fps().text);
         // The mesh counter, hidden at enable, shows only once made visible and enabled again, facing away from the eye.
         GameObject mesh = Camera.main.transform.Find("FPS_Mesh").gameObject;
-        Probe.In<Button>("MENU_DEV", "MeshFPS").onClick.Invoke();
+        Start.Press("MENU_DEV/MeshFPS");
         Assert.Equal("FPS Counter Visible: True", Info());
         Run(0.1f);
         Assert.False(mesh.activeSelf);
@@ -132,15 +132,14 @@ public class OptionsTests : GameTest
         Call("MenuOptions");
         Assert.Equal((3, 3), (QualitySettings.GetQualityLevel(), PlayerPrefs.GetInt("Quality")));
 
-        Set_AA_Dev aa = Probe.In<Set_AA_Dev>("MENU_DEV", "AntiAliasing");
-        Set_RenderScale_Dev scale = Probe.In<Set_RenderScale_Dev>("MENU_DEV", "RenderScale");
+        Call("MenuDev");
         int[] seenAA = new int[5];
         float[] seenScale = new float[5];
         for (int i = 0; i < 5; i++)
         {
-            aa.Change();
+            Start.Press("MENU_DEV/AntiAliasing");
             seenAA[i] = QualitySettings.antiAliasing;
-            scale.Change();
+            Start.Press("MENU_DEV/RenderScale");
             seenScale[i] = XRSettings.eyeTextureResolutionScale;
         }
         Assert.Equal(new[] { 2, 4, 8, 0, 2 }, seenAA);

@@ -24,7 +24,8 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerEnter
+        PointerEnter,
+        PointerExit
     }
 
     public class EventTrigger : MonoBehaviour
@@ -48,9 +49,20 @@ namespace UnityEngine.EventSystems
         /// <summary>What the event system calls when a pointer enters this object.</summary>
         public virtual void OnPointerEnter(PointerEventData eventData)
         {
+            Execute(EventTriggerType.PointerEnter, eventData);
+        }
+
+        /// <summary>What the event system calls when a pointer leaves this object.</summary>
+        public virtual void OnPointerExit(PointerEventData eventData)
+        {
+            Execute(EventTriggerType.PointerExit, eventData);
+        }
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
             foreach (Entry entry in m_Delegates.ToArray())
             {
-                if (entry.eventID == EventTriggerType.PointerEnter && entry.callback != null)
+                if (entry.eventID == id && entry.callback != null)
                 {
                     entry.callback.Invoke(eventData);
                 }

@@ -74,8 +74,8 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick { get { return m_OnClick; } }
 
-        /// <summary>What a click or submit does: onClick when the button is live and interactable.</summary>
-        internal void Press()
+        /// <summary>Stand-in helper (a host's click or submit): onClick when the button is live and interactable.</summary>
+        public void Press()
         {
             if (enabled && gameObject.activeInHierarchy && interactable)
             {
