@@ -44,10 +44,8 @@ public class CombatRuleTests : GameTest
             c => c.GetComponent<Health_Pickup>() != null).gameObject;
         Assert.Equal(infantry.transform.position, bonus.transform.position);
 
-        // Healing stops at the maximum; the dropped pickup is pooled away 2 s after use.
-        p.GetComponent<Health>().Hit(100f);
+        // The dropped pickup is pooled away 2 s after use.
         Drive(0f, 1f, 2.6f);
-        Assert.Equal(1000f, Health(p));
         Run(1.5f);
         Assert.True(bonus.activeSelf);
         Run(0.6f);

@@ -260,7 +260,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J18_PickupsSnapToTheGroundHealShieldCloakAndComeBack()
+    public void J18_PickupsSnapToTheGroundHealShieldAndCloakAndAreUsedUp()
     {
         MechPlayerController p = Play(1, 0, true);
         Health_Pickup repair = GameObject.Find("HealthPickup(Clone)").GetComponent<Health_Pickup>();
@@ -272,10 +272,10 @@ public class CombatTests : GameTest
         Renderer shown = repair.GetComponent<Renderer>();
         Assert.False(shown.enabled);
 
+        // The level's pickups are scene objects: "despawned" 2 s after use, they are destroyed.
         Drive(1f, 0f, 2.5f);
         Assert.True(p.shielded);
-        Run(3f);
-        Assert.True(shown.enabled);
+        Assert.True(repair == null);
         Drive(-0.6f, -0.8f, 4.2f);
         Run(0.2f);
         Assert.Equal("Cloaked", p.tag);

@@ -1,7 +1,9 @@
 // Stand-in for LeanPool 1.x (Lean.LeanPool; the pooling product is not available here): real pooling. Spawn reuses a
 // despawned copy of the prefab (placed before it is re-activated, so its OnEnable sees the spawn position) or makes a
-// new one; Despawn deactivates at once or after a delay in scaled time. Pools are emptied by Host.Reset.
+// new one; Despawn deactivates at once or after a delay in scaled time (an object no pool spawned is destroyed).
+// Pools are emptied by Host.Reset.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Lean
@@ -61,7 +63,7 @@ namespace Lean
             Despawn(clone.gameObject, delay);
         }
 
-        /// <summary>Unpooled or already despawned objects only give a warning.</summary>
+        /// <summary>An object no pool spawned is destroyed instead; one already despawned stays in its pool.</summary>
         public static void Despawn(GameObject clone, float delay = 0)
         {
             if (clone == null)
@@ -84,7 +86,10 @@ namespace Lean
             GameObject prefab;
             if (!prefabOfSpawned.TryGetValue(clone, out prefab))
             {
-                Debug.LogWarning("Attempting to despawn " + clone.name + ", but it was not spawned from a pool or is already despawned");
+                if (!despawnedByPrefab.Values.Any(p => p.Contains(clone)))
+                {
+                    Destroy(clone);
+                }
                 return;
             }
             prefabOfSpawned.Remove(clone);
