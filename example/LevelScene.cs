@@ -75,8 +75,17 @@ public static class LevelScene
             float d = level == 10 ? 4 : 3;
             matchSpawns[i].localPosition = new Vector3(i % 2 == 0 ? -d : d, 0, i < 2 ? -d : d);
             matchSpawns[i].rotation = Quaternion.LookRotation(-matchSpawns[i].localPosition);
+            if (arena)
+            {
+                // The arena's spawn points (beside Campaign_Spawn, which switches itself off online) list themselves.
+                GameObject point = Wiring.Obj("Player_Spawn_" + i);
+                point.transform.position = matchSpawns[i].position;
+                point.AddComponent<Player_Spawn>();
+            }
         }
         Wiring.Add<Campaign_Spawn>(spawn, "greenSmoke", smoke.transform, "matchSpawns", matchSpawns);
+        // The level designer's marker of the spawn, removed as the level loads.
+        Prop("Spawn_Marker", spawn, Vector3.zero, Vector3.one * 0.3f).AddComponent<DestroyOnWake>();
 
         BuildGround(level);
 
@@ -149,7 +158,15 @@ public static class LevelScene
         }
         Wiring.Add<Rotate_Repeat>(Prop("Radar", environment, new Vector3(6, 1.5f, 14), Vector3.one * 0.5f),
             "rotationAxis", new Vector3(0, 90, 0));
-        Prop("Water", environment, new Vector3(0, -0.05f, 25), new Vector3(20, 0.1f, 10)).AddComponent<StylizedWater>();
+        // Transparent water, drawn in the transparent queue.
+        GameObject water = Prop("Water", environment, new Vector3(0, -0.05f, 25), new Vector3(20, 0.1f, 10));
+        water.AddComponent<StylizedWater>();
+        water.GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+        water.AddComponent<SetRenderQueue>();
+        for (int i = 0; i < 60; i++)
+        {
+            Prop("Tree_" + i, environment, new Vector3(i % 2 == 0 ? -9 : 9, 1, i - 20), new Vector3(0.5f, 2, 0.5f));
+        }
 
         GameObject flyerPath = Wiring.Obj("Flyer_Path");
         flyerPath.transform.position = new Vector3(3, 0, 10);
@@ -204,7 +221,7 @@ public static class LevelScene
             "rotateCamera", true,
             "enableOnTriggered", checkpoint);
 
-        Dome("Extraction_Dome", Goal, 2f);
+        Dome("Extraction_Dome", Goal, 2f, 2f);
         Dialog("DialogTrigger_LevelClear", Goal,
             "text", new[] { "Extraction point reached" },
             tutorial ? "tutorialClear" : "levelClear", true,
@@ -252,15 +269,15 @@ public static class LevelScene
         Wiring.Obj("Section_Indicator").AddComponent<Enemy_3D_Indicator>();
     }
 
-    /// <summary>A standing energy dome: it grows to size and keeps its tint (FadeOutTime 0; a dome that fades
-    /// restarts by calling its OnEnable, registering again with ManagedUpdate each time).</summary>
-    static GameObject Dome(string name, Vector3 position, float size)
+    /// <summary>An energy dome: it grows to size and keeps its tint, or with a fade time pulses (fades out as it
+    /// grows, then starts over).</summary>
+    static GameObject Dome(string name, Vector3 position, float size, float fadeOutTime = 0f)
     {
         GameObject go = Prop(name, null, position, Vector3.one);
         Material tint = new Material((Shader)null);
         tint.SetColor("_TintColor", new Color(0.3f, 1f, 0.5f, 1f));
         go.GetComponent<MeshRenderer>().sharedMaterial = tint;
-        return Wiring.Add<Energy_Dome>(go, "FadeOutTime", 0f, "ScaleTime", 1f, "ScaleSize", Vector3.one * size).gameObject;
+        return Wiring.Add<Energy_Dome>(go, "FadeOutTime", fadeOutTime, "ScaleTime", 1f, "ScaleSize", Vector3.one * size).gameObject;
     }
 
     static GameObject Dialog(string name, Vector3 position, params object[] fields)

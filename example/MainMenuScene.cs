@@ -84,6 +84,12 @@ public static class MainMenuScene
         fps.AddComponent<FPS_Counter_NEW>();
         GameObject sphere = Obj("Sphere_Section", rig);
         Add<Sphere_Section>(sphere, "shieldCylinder", Obj("ShieldCylinder", sphere).transform, "color", new Color(0f, 1f, 1f, 1f));
+        // Sparks at the sphere's edge, held at their start while the sphere is under half open.
+        GameObject sparks = Obj("Sparks", sphere);
+        ParticleSystem sparkSystem = sparks.AddComponent<ParticleSystem>();
+        sparkSystem.duration = 0.5f;
+        sparkSystem.loop = false;
+        sparks.AddComponent<StopParticleLerpLink>();
         GameObject light = Obj("Directional Light");
         light.AddComponent<Light>();
         Add<FollowCamera>(light, "OffSet", new Vector3(0f, 10f, 0f));
@@ -112,8 +118,9 @@ public static class MainMenuScene
             help = m[6], gameplay = m[7], pause = m[8], levelClear = m[9], exit = m[11], dev = m[12], options = m[13],
             region = m[14], score = m[15], intro = m[16], endless = m[17];
 
-        // MENU_INTRO: hidden on wake until MenuIntro shows it; any key opens the main menu.
+        // MENU_INTRO: hidden on wake until MenuIntro shows it, which opens the section sphere; any key opens the main menu.
         intro.AddComponent<DisableOnStart>();
+        intro.AddComponent<Intro_Scene>();
         Add<AnyKeyMainMenu>(intro, "VRimage", Img("VR", intro), "imageControllerRequired", Img("ControllerRequired", intro));
         Img("PressAnyKey", intro).gameObject.AddComponent<Glow_Blink>();
 

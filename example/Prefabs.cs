@@ -141,12 +141,16 @@ public static partial class Prefabs
 
     // ---- effects -------------------------------------------------------------------------------------------------
 
+    /// <summary>Pooled copies outlive scene loads (doNotDestroy); one still showing goes back to its pool once a load
+    /// has held up the managed updates for a fixed step (Delay_Despawn).</summary>
     static GameObject BuildExplosion()
     {
         GameObject go = Wiring.Obj("Explosion");
         Particles(go, 1f, false, true, 0.5f);
         Audio(go, "explosion", 1.5f, true);
         go.AddComponent<Particle_Despawn>();
+        go.AddComponent<doNotDestroy>();
+        Wiring.Add<Delay_Despawn>(go, "delay", 0.01f);
         return go;
     }
 

@@ -68,6 +68,11 @@ public static partial class Prefabs
                 flashes[b].enabled = false;
                 muzzle.AddComponent<Muzzle>();
             }
+            else
+            {
+                // The bot's shot switches a barrel on; it goes off again after a moment.
+                barrel.AddComponent<Disable_Delay>();
+            }
             barrels[b] = barrel.transform;
         }
         var m = Mechs[i];

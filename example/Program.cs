@@ -62,6 +62,7 @@ public static class Program
                 case "fail": PhotonNetwork.HostFailConnection(); break;
                 case "headset": DetectHeadset.HostHeadsetConnected = p[1] == "on"; break;
                 case "press": if (!Start.Press(p[1])) Console.WriteLine("  no button " + p[1]); break;
+                case "scene": Start.OpenScene(p[1]); break;
                 case "point": if (!Start.Point(p[1])) Console.WriteLine("  no button " + p[1]); break;
                 default: Start.Call(p[0], p[1..]); break;
             }

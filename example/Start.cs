@@ -25,12 +25,19 @@ public static class Start
             Host.RegisterScene("level_" + n, () => LevelScene.Build(level));
         }
         Host.RegisterScene("level_20", () => LevelScene.Build(20));
+        Host.RegisterScene("Test", TestScene.Build);
     }
 
     public static void Boot()
     {
         SceneManager.LoadScene(0);
         Host.Frame();
+    }
+
+    /// <summary>A developer opens a scene beside the game's (the start's `scene NAME`).</summary>
+    public static void OpenScene(string name)
+    {
+        SceneManager.LoadScene(name, LoadSceneMode.Additive);
     }
 
     /// <summary>The active MENU_* objects of PhotonNetworkManager, comma-separated.</summary>

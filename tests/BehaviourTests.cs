@@ -1,5 +1,5 @@
-// J31 camera, J32 section sphere, J33 UI behaviours, J34 effects, J35 tools, run from the start's menus and levels;
-// scripts no scene holds run on objects built here as a scene would. Then their rules.
+// J31 camera, J32 section sphere, J33 UI behaviours, J34 effects, J35 tools, run from the start's menus, levels and
+// Test scene. Then their rules.
 using System;
 using System.IO;
 using System.Linq;
@@ -8,13 +8,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-
-public class EnableCount : MonoBehaviour
-{
-    public int n;
-
-    void OnEnable() => n++;
-}
 
 public class BehaviourTests : GameTest
 {
@@ -134,9 +127,7 @@ public class BehaviourTests : GameTest
         Host.SetAxis("VerticalR", 1f);
         Run(0.5f);
         Assert.Equal(0f, Yaw(rig), 2);
-        GameObject east = Wiring.Obj("East");
-        east.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-        GameCameraRigTrack.instance.MatchRotation(east.transform);
+        GameCameraRigTrack.instance.MatchRotation(Campaign_Spawn.instance.matchSpawns[0]);
         Host.SetAxis("HorizontalR", -1f);
         Run(0.6f);
         Assert.False(GameCameraRigTrack.instance.autotarget);
@@ -167,22 +158,15 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void IntroSceneParticleLinkShaderTesterAndFadeOut()
+    public void TheIntroOpensTheSphereItsSparksWaitForHalfAndTheShaderTesterTakesOver()
     {
-        Run(0.2f);
+        // The intro opens the section sphere; the sparks at its edge start over each frame until it is half open.
         Sphere_Section sphere = Sphere_Section.sphere_Section;
-        GameObject sparks = Wiring.Obj("Sparks");
-        sparks.AddComponent<ParticleSystem>();
-        EnableCount restarts = sparks.AddComponent<EnableCount>();
-        sparks.AddComponent<StopParticleLerpLink>();
-        Run(0.1f);
-        Assert.True(restarts.n > 5);
-        Wiring.Obj("Intro").AddComponent<Intro_Scene>();
+        ParticleSystem sparks = Find("Sparks").GetComponent<ParticleSystem>();
+        Run(0.6f);
+        Assert.True(sphere.lerp > 0.2f && sphere.lerp < 0.5f && sparks.isPlaying);
         Run(4f);
-        Assert.True(sphere.lerp > 0.9f);
-        int count = restarts.n;
-        Run(0.5f);
-        Assert.Equal(count, restarts.n);
+        Assert.True(sphere.lerp > 0.9f && sparks.isStopped);
         // Fading out snaps the sphere shut, clearing the culling after the delay; disabled, it cuts nothing.
         sphere.FadeOut(0.5f);
         Assert.Equal((0f, 1f), (G("_Radius"), CustomShaders.cullingOffset));
@@ -191,43 +175,30 @@ public class BehaviourTests : GameTest
         sphere.gameObject.SetActive(false);
         Assert.Equal((1000f, 1001f, false), (G("_Radius"), G("_MaxRadius"), Shader.IsKeywordEnabled("CLIP_SPHERE")));
 
-        GameObject point = Wiring.Obj("Point"), tester = Wiring.Obj("Tester");
-        point.transform.position = new Vector3(1f, 0f, 2f);
-        Wiring.Add<Shader_Tester>(tester, "sectionPoint", point.transform);
+        // The Test scene's shader tester drives the sphere from its point, which the axes move.
+        Start.OpenScene("Test");
         Host.SetAxis("Horizontal", 1f);
         Run(1f);
         Assert.Equal((2f, 3f, 4f, true), (G("_Radius"), G("_MaxRadius"), CustomShaders.cullingOffset, Shader.IsKeywordEnabled("CLIP_SPHERE")));
-        Assert.Equal(new Vector4(1f, 0f, 2f, 0f), Shader.GetGlobalVector("_SectionPoint"));
-        Assert.Equal(1f, tester.transform.position.x, 1);
-        tester.SetActive(false);
+        Assert.Equal(1f, Shader.GetGlobalVector("_SectionPoint").x, 1);
+        Find("Shader_Tester").gameObject.SetActive(false);
         Assert.Equal(1000f, G("_Radius"));
     }
 
     [Fact]
-    public void HideIfAlphaBatchesOfFiftyWrapAndOneShotRefreshesDoAll()
+    public void HideIfAlphaHidesInBatchesOfFiftyAndARefreshDoesAll()
     {
-        Run(0.2f);
-        GameObject far = Wiring.Obj("Far");
-        Hide_If_Alpha hide = far.AddComponent<Hide_If_Alpha>();
-        Renderer[] r = new Renderer[120];
-        for (int i = 0; i < r.Length; i++)
-        {
-            r[i] = Wiring.Obj("R" + i, far).AddComponent<MeshRenderer>();
-            r[i].transform.position = new Vector3(10f, 0f, 0f);
-        }
-        int[] hidden = new int[4];
-        bool[] first = new bool[4];
-        for (int f = 0; f < 4; f++)
-        {
-            Host.Frame();
-            hidden[f] = r.Count(x => !x.enabled);
-            first[f] = r[0].enabled;
-        }
-        Assert.Equal(new[] { 50, 100, 119, 120 }, hidden);
-        Assert.Equal(new[] { true, true, true, false }, first);
-        CustomShaders.cullingOffset = 1000f;
-        hide.Refresh();
-        Assert.All(r, x => Assert.True(x.enabled));
+        Tutorial(0f);
+        Until(() => GameObject.Find("Tree_59") != null);
+        Renderer[] trees = Enumerable.Range(0, 60).Select(i => Find("Tree_" + i).GetComponent<Renderer>()).ToArray();
+        // The environment's ground, six rocks, radar and water come first: the first 50 take in 42 trees.
+        Until(() => trees.Any(t => !t.enabled));
+        Assert.Equal(42, trees.Count(t => !t.enabled));
+        Host.Frame();
+        Assert.All(trees, t => Assert.False(t.enabled));
+        CustomShaders.cullingOffset = 2000f;
+        Find("Environment").GetComponent<Hide_If_Alpha>().Refresh();
+        Assert.All(trees, t => Assert.True(t.enabled));
         Camera camera = MapBG.mapBG.GetComponent<Camera>();
         int renders = camera.RenderCount;
         Wiring.Set(MapBG.mapBG, "RefreshImage", true);
@@ -384,8 +355,14 @@ public class BehaviourTests : GameTest
         AudioSource ambient = Find("Ambient").GetComponent<AudioSource>();
         Assert.True(ambient.isPlaying && (ambient.clip.name == "wind_20" || ambient.clip.name == "birds"));
         Run(3f);
-        Assert.Equal(2f, dome.localScale.x, 1);
-        Assert.Equal(1f, dome.GetComponent<MeshRenderer>().material.GetColor("_TintColor").a);
+        // The extraction dome pulses: it grows as it fades out, then starts over, updated once a frame.
+        Until(() => dome.localScale.x > 1f, 2f);
+        Until(() => dome.localScale.x < 0.4f, 1f);
+        Assert.True(dome.GetComponent<MeshRenderer>().material.GetColor("_TintColor").a > 0.5f);
+        Assert.Single(ManagedUpdate.Instance._managedUpdates, u => ReferenceEquals(u, dome.GetComponent<Energy_Dome>()));
+        // The water is queued with the transparent objects; the designer's spawn marker is gone.
+        Assert.Equal(3000, Find("Water").GetComponent<Renderer>().materials[0].renderQueue);
+        Assert.Null(Campaign_Spawn.instance.transform.Find("Spawn_Marker"));
         Assert.True(Find("GreenSmoke").GetComponent<ParticleSystem>().isPlaying && GameObject.Find("Help_Overlay") != null);
         Assert.InRange(Find("Fire").GetComponent<ParticleSystem>().startDelay, 0.1f, 3.2f);
         // Driving scrolls the tracks; at the soldier the gun fires (flashes hide 0.1 s later); its bar faces the camera.
@@ -407,72 +384,6 @@ public class BehaviourTests : GameTest
         Assert.True(GameObject.Find("Environment") == null && GameObject.Find("CAMERA") != null);
     }
 
-    [Fact]
-    public void BuiltEffectsDomesDelaysQueuesWheelsTracksAndSpawnPoints()
-    {
-        Run(0.2f);
-        Energy_Dome[] domes = new Energy_Dome[2];
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject go = Wiring.Obj("Dome" + i);
-            go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
-            go.GetComponent<MeshRenderer>().sharedMaterial.SetColor("_TintColor", Color.white);
-            domes[i] = Wiring.Add<Energy_Dome>(go, "FadeOutTime", 2f, "ScaleTime", 1f, "ScaleSize", Vector3.one, "DisableAfterAnimate", i == 1);
-        }
-        Run(0.8f);
-        Assert.True(domes[0].transform.localScale.x > 0.4f);
-        Run(0.2f);
-        Assert.True(domes[0].transform.localScale.x < 0.2f && domes[0].GetComponent<MeshRenderer>().material.GetColor("_TintColor").a > 0.5f);
-        Assert.Single(ManagedUpdate.Instance._managedUpdates, u => ReferenceEquals(u, domes[0]));
-        Assert.False(domes[1].gameObject.activeSelf);
-
-        GameObject flash = Wiring.Obj("Flash"), spark = Wiring.Obj("Spark");
-        Renderer mesh = flash.AddComponent<MeshRenderer>();
-        flash.AddComponent<Disable_Delay_Mesh>();
-        spark.AddComponent<Disable_Delay>();
-        Assert.False(mesh.enabled);
-        mesh.enabled = true;
-        Run(0.05f);
-        Assert.True(spark.activeSelf && mesh.enabled);
-        Run(0.1f);
-        Assert.False(mesh.enabled || spark.activeSelf);
-
-        GameObject queued = Wiring.Obj("Queued"), debug = Wiring.Obj("QueuedDebug");
-        Renderer q = queued.AddComponent<MeshRenderer>(), d = debug.AddComponent<MeshRenderer>();
-        q.sharedMaterial = d.sharedMaterial = new Material((Shader)null);
-        queued.AddComponent<SetRenderQueue>();
-        debug.AddComponent<SetRenderQueueDebug>();
-        Assert.Equal(3000, q.materials[0].renderQueue);
-        Host.Frame();
-        d.materials[0].renderQueue = 2000;
-        Host.Frame();
-        Assert.Equal(3000, d.materials[0].renderQueue);
-
-        GameObject wheel = Wiring.Obj("Wheel"), bot = Wiring.Obj("Bot"), track = Wiring.Obj("Track", bot);
-        Animator drive = wheel.AddComponent<Animator>();
-        drive.SetFloat("Magnitude", 1f);
-        Wiring.Add<Rotate_Wheels>(wheel, "animator", drive, "multiplier", 90f);
-        UnityEngine.AI.NavMeshAgent agent = bot.AddComponent<UnityEngine.AI.NavMeshAgent>();
-        agent.speed = 1f;
-        agent.SetDestination(new Vector3(0f, 0f, 5f));
-        track.AddComponent<MeshRenderer>();
-        Wiring.Add<Scroll_Tracks_NavAgentVelocity>(track, "navMeshAgent", agent);
-        GameObject a = Wiring.Obj("SpawnA"), b = Wiring.Obj("SpawnB");
-        a.AddComponent<Player_Spawn>();
-        b.AddComponent<Player_Spawn>();
-        Run(0.5f);
-        Assert.Equal(315f, wheel.transform.localEulerAngles.x, 0);
-        Assert.Equal(-0.5f, track.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").y, 1);
-        Assert.Equal(new[] { a, b }, Player_Spawn.spawnLocations.Take(2));
-        Assert.False(a.activeSelf || b.activeSelf);
-        Wiring.Obj("Gone").AddComponent<DestroyOnWake>();
-        Wiring.Obj("Kept").AddComponent<doNotDestroy>();
-        Wiring.Obj("Plain");
-        SceneManager.LoadScene("level_1");
-        Host.Frame();
-        Assert.True(GameObject.Find("Gone") == null && GameObject.Find("Kept") != null && GameObject.Find("Plain") == null);
-    }
-
     static void InTempProject(Action edit)
     {
         string dir = Path.Combine(Path.GetTempPath(), "platform_" + Guid.NewGuid().ToString("N")), cwd = Directory.GetCurrentDirectory();
@@ -491,7 +402,7 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void J35_PlatformSelectionDebugButtonBenchmarkAndMoveTest()
+    public void J35_PlatformSelectionDebugButtonAndTheTestScenesBenchmarkAndMoveTest()
     {
         Platform_Selection selection = Find("Platform_Selection").GetComponent<Platform_Selection>();
         GraphicRaycaster raycaster = Find("MENUS").GetComponent<GraphicRaycaster>();
@@ -521,15 +432,11 @@ public class BehaviourTests : GameTest
         Assert.Equal("MENU_DEV", Menu());
         Host.SetButton("Fire1", false);
 
-        Wiring.Obj("Benchmark").AddComponent<TMPro.Examples.Benchmark03>();
-        Font font = new Font { material = new Material((Shader)null) };
-        Wiring.Add<TMPro.Examples.Benchmark03>(Wiring.Obj("BenchmarkLegacy"), "SpawnType", 1, "NumberOfNPC", 3, "TheFont", font);
-        GameObject body = Wiring.Obj("Body");
-        body.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-        Animator animator = body.AddComponent<Animator>();
-        body.AddComponent<MoveTest>();
+        Start.OpenScene("Test");
         Host.SetAxis("Vertical", 1f);
-        Host.Frame();
+        Run(0.05f);
+        Animator animator = Find("Move_Test").GetComponent<Animator>();
+        Font font = Find("Benchmark_Legacy").GetComponent<TMPro.Examples.Benchmark03>().TheFont;
         GameObject[] roots = SceneManager.GetActiveScene().GetRootGameObjects();
         Assert.Equal(12, roots.Count(g => g.GetComponent<TMPro.TextMeshPro>() is TMPro.TextMeshPro t && t.text == "@" && t.fontSize == 96f));
         Assert.Equal(3, roots.Count(g => g.GetComponent<TextMesh>() is TextMesh t && t.text == "@" && t.GetComponent<Renderer>().sharedMaterial == font.material));
@@ -538,19 +445,33 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void J35_FireTestAndNetworkLoadLevel()
+    public void J35_TheTestScenesGunProjectileAndTracerHitTheMechAtTheSpawnAndItsQueueHolds()
+    {
+        Player_SyncHealth health = CombatTests.Play(1).GetComponent<Player_SyncHealth>();
+        float before = health.health;
+        Start.OpenScene("Test");
+        // The gun's sphere cast takes 60 a second; the projectile flying back at the mech hits it once (10) and goes,
+        // as the tracer does on reaching it.
+        Run(1f);
+        Assert.InRange(before - health.health, 65f, 75f);
+        Assert.True(GameObject.Find("Projectile") == null && GameObject.Find("Tracer") == null);
+        before = health.health;
+        Run(1f);
+        Assert.InRange(before - health.health, 55f, 65f);
+        Renderer queued = Find("Render_Queue_Debug").GetComponent<Renderer>();
+        queued.materials[0].renderQueue = 2000;
+        Host.Frame();
+        Assert.Equal(3000, queued.materials[0].renderQueue);
+    }
+
+    [Fact]
+    public void J35_TheArenasSpawnPointsListThemselvesAndItsPadLoadsLevel1()
     {
         ToMain();
         EnterArena();
-        Player_SyncHealth health = Manager.localPlayer.GetComponent<Player_SyncHealth>();
-        GameObject gun = Wiring.Obj("FireTest");
-        gun.transform.position = Manager.localPlayer.transform.position + new Vector3(0f, 0.15f, -0.5f);
-        Wiring.Add<FireTest>(gun, "hitAmount", 60f, "sphereCastSize", 0.05f);
-        float before = health.health;
-        Run(1f);
-        Assert.InRange(before - health.health, 55f, 65f);
+        Assert.Equal(Campaign_Spawn.instance.matchSpawns.Select(t => t.position), Player_Spawn.spawnLocations.Take(4).Select(g => g.transform.position));
+        Assert.DoesNotContain(Player_Spawn.spawnLocations.Take(4), g => g.activeSelf);
         Assert.Null(GameObject.Find("Help_Overlay"));
-        gun.SetActive(false);
         // The pad lies 20 m behind the arena: drive there (camera-relative; the rig faces the middle).
         Move(0.819f, -0.573f);
         Until(() => SceneManager.GetSceneByName("level_1").isLoaded, 30f);

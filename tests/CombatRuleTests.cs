@@ -121,6 +121,9 @@ public class CombatRuleTests : GameTest
         Run(0.3f);
         Assert.Same(Manager.localPlayer.gameObject, Field<GameObject>(bot, "currentTarget"));
         Assert.True(Field<bool>(bot, "reloading"));
+        // Each shot switched a barrel on for a moment only; the wheels turned as it drove.
+        Assert.DoesNotContain(Field<MechCharacterStats>(bot, "mechCharacterStats").characterSpec.barrelPosition, b => b.gameObject.activeSelf);
+        Assert.NotEqual(0f, bot.GetComponentInChildren<Rotate_Wheels>().transform.localEulerAngles.x);
         Assert.Equal(new Vector3(0f, 0f, -8f), agent.destination);
         Run(2f);
         Assert.False(Field<bool>(bot, "reloading"));

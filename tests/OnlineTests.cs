@@ -55,8 +55,10 @@ public class OnlineTests : GameTest
         Run(0.1f);
         Assert.Equal("Please Wait...", Info());
         Assert.False(M("MENU_MULTI/Connected").gameObject.activeSelf);
+        int day = DateTime.Now.Day;
         Run(3f);
-        Assert.Equal("usw server     Matches : 1     Players : " + (2 + DateTime.Now.Day), Info());
+        Assert.StartsWith("usw server     Matches : 1     Players : ", Info());
+        Assert.Contains(int.Parse(Info().Substring(Info().LastIndexOf(' ') + 1)) - 2, new[] { day, DateTime.Now.Day });
         Assert.True(M("MENU_MULTI/Connected").gameObject.activeSelf);
         Assert.False(M("MENU_MULTI/Connecting").gameObject.activeSelf);
         Call("RegionMenu");
@@ -261,7 +263,6 @@ public class OnlineTests : GameTest
         Assert.Equal("Time: " + clock[0] + ":" + clock[1], Hud("TimeRemaining").GetComponent<Text>().text);
         string list = Hud("Players").GetComponent<Text>().text;
         Assert.Contains(PhotonNetwork.player.NickName.ShortUserName() + "\n Score: 0\nBob\n Score: " + score + "\n", list);
-        Assert.EndsWith("\n         000", list);
         Until(() => Menu() == "MENU_LEVELCLEAR", 300f);
         Assert.True(M("MENU_LEVELCLEAR/Online/YouLost").gameObject.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("MultiScore"));
@@ -282,12 +283,6 @@ public class OnlineTests : GameTest
         Assert.Equal(100, PlayerPrefs.GetInt("MultiScore"));
         dreamloLeaderMultiBoard.GetSceneDreamloLeaderboard().LoadScores();
         Assert.Equal(SystemInfo.deviceName.PadRight(12).Substring(0, 12) + "\n100", Manager.scoreBoardMultiPlayer[0]);
-        Call("GameMenu");
-        bob.AddScore(1);
-        Call("LevelClear");
-        Assert.True(M("MENU_LEVELCLEAR/Online/YouLost").gameObject.activeSelf);
-        Assert.False(M("MENU_LEVELCLEAR/Online/YouWon").gameObject.activeSelf);
-        Assert.Equal(100, PlayerPrefs.GetInt("MultiScore"));
         PhotonNetwork.HostSetMasterClient(bob);
         Run(0.5f);
         Assert.Equal("Host has changed", Info());

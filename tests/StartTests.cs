@@ -8,7 +8,9 @@ public class StartTests : GameTest
     [Fact]
     public void J1_MainMenuShowsTheIntroWithIslandMusicAndMenuSnapshot()
     {
-        Assert.Contains("MENU_ENDLESS", Menu());
+        // Every menu was switched on once: the game menu and the intro hid themselves as they woke.
+        Assert.Equal(16, Menu().Split(',').Length);
+        Assert.Null(MenuObject("MENU_GAMEPLAY").transform.parent);
         Run(0.2f);
         Assert.Equal("MENU_INTRO", Menu());
         Assert.True(SceneManager.GetSceneByName("Island").isLoaded);
