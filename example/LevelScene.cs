@@ -117,7 +117,7 @@ public static class LevelScene
         {
             GameObject mine = Object.Instantiate(Prefabs.Mine, MineSpot, Quaternion.identity);
             // Its trigger compares the entrant with its owner (set by whoever laid it); a scene mine owns itself.
-            Wiring.Set(mine.GetComponent<Mine>(), "owner", mine);
+            mine.GetComponent<Mine>().Networkowner = mine;
         }
 
         // The enemy mech drop ship: online arenas in the middle, endless behind the player.

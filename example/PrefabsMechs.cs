@@ -99,7 +99,7 @@ public static partial class Prefabs
     {
         GameObject go = Obj(name, parent, 0f, 0.1f, 0f, active);
         Mesh(go, Cyan).sharedMaterial.SetColor("_TintColor", Color.white);
-        // FadeOutTime 0 keeps the tint: a faded dome restarts by calling its own OnEnable, registering again.
+        // FadeOutTime 0 keeps the tint.
         Wiring.Add<Energy_Dome>(go, "FadeOutTime", 0f, "ScaleTime", 3f, "ScaleSize", new Vector3(size, size, size));
         return go;
     }

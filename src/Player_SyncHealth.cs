@@ -84,7 +84,7 @@ public partial class Player_SyncHealth : Photon.PunBehaviour, IManagedUpdated
       photonView.RPC(StaticStrings.Strings.SyncHealth, PhotonTargets.Others, health);
     }
 
-    if (photonView.isMine && Projection_Cylinder_Color.projectionCylinder != null)
+    if (photonView.owner == PhotonNetwork.player && Projection_Cylinder_Color.projectionCylinder != null)
       Projection_Cylinder_Color.projectionCylinder.Hit();
   }
 

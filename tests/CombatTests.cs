@@ -245,6 +245,7 @@ public class CombatTests : GameTest
         Assert.False(Field<Transform>(ship, "dropShip").gameObject.activeSelf);
         Assert.False(ship.enabled);
         bot.GetComponent<Health>().Hit(500f);
+        Assert.NotEqual(Color.red, Field<Camera>(Projection_Cylinder_Color.projectionCylinder, "cameraLeft").backgroundColor);
         Run(0.2f);
         Assert.False(bot.GetComponent<Player_SyncHealth>().alive);
         Assert.True(Manager.localPlayerAlive);
