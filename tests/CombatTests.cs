@@ -1,5 +1,4 @@
 // J12-J21: combat in a level, played from the main menu through the start's level and prefab builders.
-using Lean;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
