@@ -143,7 +143,7 @@ public static class MainMenuScene
         campaignIntro.AddComponent<Map_Enable_Level1>();
         Add<ShowIntro>(single, "levels", levels, "intro", campaignIntro);
         single.AddComponent<Return_Main_Menu>();
-        // A pointer on a stage button highlights its marker on the island.
+        // A pointer on an open stage button highlights its marker on the island.
         for (int n = 1; n <= 7; n++)
         {
             int level = n;
@@ -152,9 +152,8 @@ public static class MainMenuScene
                 "CampaignScore_TimeLimit", Img("TimeLimit", b), "CampaignScore_NoRespawn", Img("NoRespawn", b),
                 "CampaignScore_Perfect", Img("Perfect", b), "CampaignScore_Score", Txt("Score", b),
                 "selectedColor", Color.white, "deSelectedColor", new Color(0.5f, 0.5f, 0.5f, 1f));
-            HighlightStage highlight = b.AddComponent<HighlightStage>();
+            b.AddComponent<HighlightStage>();
             Pointer(b, EventTriggerType.PointerEnter, status.PointerEnter);
-            Pointer(b, EventTriggerType.PointerEnter, () => highlight.Highlight(level));
             Pointer(b, EventTriggerType.PointerExit, status.PointerExit);
         }
 
@@ -372,7 +371,8 @@ public static class MainMenuScene
     {
         GameObject go = Ui(name, parent);
         UI_ON_OFF onOff = null;
-        onOff = Add<UI_ON_OFF>(go, "on", Btn("On", go, () => onOff.Click(true)), "off", Btn("Off", go, () => onOff.Click(false)), "playerPrefValue", pref);
+        // Each pref holds its feature's off state (MusicMuted, AimOption 1 = aim help off), so On saves false, Off true.
+        onOff = Add<UI_ON_OFF>(go, "on", Btn("On", go, () => onOff.Click(false)), "off", Btn("Off", go, () => onOff.Click(true)), "playerPrefValue", pref);
         return onOff;
     }
 

@@ -54,6 +54,7 @@ public static class Program
                 case "aim": Host.SetAxis("HorizontalR", F(p[1])); Host.SetAxis("VerticalR", F(p[2])); break;
                 case "fire": case "special": case "reload": Host.SetButton(Buttons[p[0]], true); break;
                 case "hold": Host.SetButton(p[1], true); break;
+                case "axis": Host.SetAxis(p[1], F(p[2])); break;
                 case "release": Host.SetButton(Buttons.TryGetValue(p[1], out string b) ? b : p[1], false); break;
                 case "back": Host.SetKey(KeyCode.Escape, true); break;
                 case "wait": Host.Run(F(p[1])); break;

@@ -12,8 +12,8 @@ public class UI_ON_OFF : MonoBehaviour {
     private string playerPrefValue = "pref";
 
     /// <summary>
-    /// The chosen value's button is the one that cannot be pressed: "on" while input is true, "off"
-    /// while false. Each call also saves the value and plays the select sound.
+    /// The "on" button is interactable only when input is true, "off" only when false. Each call
+    /// also saves the value and plays the select sound.
     /// </summary>
     public void Click(bool input)
     {
@@ -22,8 +22,8 @@ public class UI_ON_OFF : MonoBehaviour {
             UI_Sounds.uiSounds.Select();
         }
 
-        on.interactable = !input;
-        off.interactable = input;
+        on.interactable = input;
+        off.interactable = !input;
         value = input;
         PlayerPrefsX.SetBool(playerPrefValue, value);
     }

@@ -139,6 +139,8 @@ public class MenuTests : GameTest
         Assert.True(Start.Point("MENU_SINGLE/Levels/Level_1"));
         Transform map = GameObject.Find("Island").transform.Find("Map");
         Assert.Equal(new[] { true, false, false }, Enumerable.Range(1, 3).Select(i => map.Find("Highlight_" + i).gameObject.activeSelf));
+        Assert.True(Start.Point("MENU_SINGLE/Levels/Level_2"));
+        Assert.DoesNotContain(true, Enumerable.Range(1, 3).Select(i => map.Find("Highlight_" + i).gameObject.activeSelf));
     }
 
     [Fact]

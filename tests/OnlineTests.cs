@@ -361,7 +361,7 @@ public class OnlineTests : GameTest
         Run(0.1f);
         Assert.True(listen.enabled);
         Call("MenuOptions");
-        Start.Press("MENU_OPTIONS/Voice/On");
+        Start.Press("MENU_OPTIONS/Voice/Off");
         Run(0.1f);
         Assert.False(recorder.Transmit);
         Assert.Equal("Voice Chat Disabled", Info());

@@ -57,14 +57,17 @@ public class OptionsTests : GameTest
         Assert.Equal(0f, Volume("Music_Volume"));
         foreach (string name in new[] { "Aim", "Voice", "Music" })
         {
-            Assert.True(Start.Press("MENU_OPTIONS/" + name + "/On"));
+            Assert.True(Start.Press("MENU_OPTIONS/" + name + "/Off"));
         }
         Run(0.1f);
         Assert.False(AimOptionEnableDisable.aimOption || Voice_EnabledDisable.voiceEnabled);
         Assert.Equal((-80f, 0f), (Volume("Music_Volume"), Volume("FX_Volume")));
         Assert.Equal((1, 1, 1, 0), (PlayerPrefs.GetInt("AimOption"), PlayerPrefs.GetInt("VoiceDisabled"), PlayerPrefs.GetInt("MusicMuted"), PlayerPrefs.GetInt("EffectsMuted")));
-        Assert.True(!GameTest.Field<Button>(Switch("Music"), "on").interactable && GameTest.Field<Button>(Switch("Music"), "off").interactable);
+        Assert.True(GameTest.Field<Button>(Switch("Music"), "on").interactable && !GameTest.Field<Button>(Switch("Music"), "off").interactable);
         Assert.Equal("audioSelect", GameTest.Field<AudioSource>(UI_Sounds.uiSounds, "audioSourceBeeps").clip.name);
+        Assert.True(Start.Press("MENU_OPTIONS/Music/On"));
+        Run(0.1f);
+        Assert.Equal((0, 0f), (PlayerPrefs.GetInt("MusicMuted"), Volume("Music_Volume")));
     }
 
     [Fact]
@@ -73,7 +76,7 @@ public class OptionsTests : GameTest
         PlayerPrefs.SetInt("EffectsMuted", 1);
         PlayerPrefs.SetInt("AimOption", 1);
         Open("MenuOptions");
-        Assert.True(Switch("Effects").value && !GameTest.Field<Button>(Switch("Effects"), "on").interactable);
+        Assert.True(Switch("Effects").value && GameTest.Field<Button>(Switch("Effects"), "on").interactable);
         Assert.Equal((-80f, false), (Volume("FX_Volume"), AimOptionEnableDisable.aimOption));
         Call("MenuDev");
         PlayerPrefs.SetInt("EffectsMuted", 0);
