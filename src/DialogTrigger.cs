@@ -58,6 +58,7 @@ public partial class DialogTrigger : MonoBehaviour
 	private void OnEnable()
 	{
 		current = 0;
+		base.gameObject.GetComponent<Collider>().enabled = true;
 		// The object to enable is hidden shortly after this trigger is enabled, then shown again
 		// when the player enters.
 		if (enableOnTriggered != null)

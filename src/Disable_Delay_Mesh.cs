@@ -20,6 +20,7 @@ public class Disable_Delay_Mesh : MonoBehaviour, IManagedUpdated
 		mesh = GetComponent<MeshRenderer>();
 		// The mesh starts hidden; other code enables it to flash it briefly.
 		mesh.enabled = false;
+		visible = false;
 	}
 
 	private void OnDisable()

@@ -51,6 +51,7 @@ public partial class MissileLarge : MonoBehaviour, IManagedUpdated {
         if (PhotonNetworkManager.photonNetworkManager.localPlayer == null)
         {
             LeanPool.Despawn(this.gameObject);
+            return;
         }
 
         transform.Translate(0, 0, Time.deltaTime * moveSpeed);

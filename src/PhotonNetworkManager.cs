@@ -282,7 +282,7 @@ public partial class PhotonNetworkManager : PunBehaviour, IManagedUpdated
         if (!msg.IsError)
         {
             LeaderboardEntryList list = msg.GetLeaderboardEntryList();
-            _tempScore = list[0].Score;
+            _tempScore = list.Count > 0 ? list[0].Score : 0;
             _tempScore += 100;
             Leaderboards.WriteEntry("leaderboardMultiplayer", _tempScore);
         }

@@ -154,7 +154,7 @@ public partial class Player_SyncHealth : Photon.PunBehaviour, IManagedUpdated
   {
     // The difference from the locally held value is shown as the hit amount, so remote clients
     // display the same damage number the master applied.
-    HitIndicator(masterHealth - health);
+    HitIndicator(health - masterHealth);
     health = masterHealth;
   }
 }

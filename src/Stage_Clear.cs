@@ -48,9 +48,11 @@ public class Stage_Clear : MonoBehaviour, IManagedUpdated
 
     public void Completed()
     {
-        // The guard keeps a second completion from starting another slow-down.
+        // The guard keeps a second completion from starting another slow-down; one that comes while
+        // time is still slowing takes over the running slow-down.
         if (Time.timeScale > .1f)
         {
+            StopAllCoroutines();
             StartCoroutine(SlowTime());
         }
     }

@@ -345,13 +345,14 @@ namespace UnityEngine
         {
             if (mode == LoadSceneMode.Single)
             {
-                foreach (GameObject root in objects.Where(g => g.Live && g.transform.parent is null && g.sceneData != dontDestroyScene).ToList())
-                {
-                    DestroyNow(root);
-                }
+                // As in Unity, an unloading scene's objects see it unloaded (scene.isLoaded) in their OnDestroy.
                 foreach (SceneData s in loadedScenes)
                 {
                     s.loaded = false;
+                }
+                foreach (GameObject root in objects.Where(g => g.Live && g.transform.parent is null && g.sceneData != dontDestroyScene).ToList())
+                {
+                    DestroyNow(root);
                 }
                 loadedScenes.Clear();
             }
