@@ -36,7 +36,7 @@ public class Active_Objective : MonoBehaviour {
 				Map_Refresh.mapRefresh.objective.SetActive(true);
 				Map_Refresh.mapRefresh.TakeObjectiveTexture();
 			}
-		} else {
+		} else if (Map_Refresh.mapRefresh != null) {
 				Map_Refresh.mapRefresh.objective.SetActive(true);
 				Map_Refresh.mapRefresh.objective.transform.position = transform.position;
 		}

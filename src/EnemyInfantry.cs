@@ -78,6 +78,8 @@ public partial class EnemyInfantry : MonoBehaviour, IManagedUpdated
         // Invoke looks methods up by name, so Strings.Refresh must name the Refresh method below.
         InvokeRepeating(Strings.Refresh, 0.0f, updateFrequency);
         target = null;
+        // Out of range until the first Refresh measures the distance.
+        distanceToPlayer = Mathf.Infinity;
         // The spawn point is where the enemy retreats to while reloading.
         fallbackPosition = transform.position;
         blood.SetActive(false);
@@ -127,7 +129,7 @@ public partial class EnemyInfantry : MonoBehaviour, IManagedUpdated
         {
             Vector2 point1 = new Vector2 (CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z);
             Vector2 point2 = new Vector2 (transform.position.x, transform.position.z);
-            float distance = (point1 - point2).sqrMagnitude;
+            float distance = (point1 - point2).magnitude;
 
             if(distance > (Sphere_Section.sphere_Section.maxRadius*2f) + Sphere_Section.sphere_Section.cullingOffset)
             {
@@ -187,9 +189,9 @@ public partial class EnemyInfantry : MonoBehaviour, IManagedUpdated
         if (Physics.Raycast(transform.position + new Vector3(0, 1.0f, 0), -transform.up, out hit, 2f, shadowLayerMask))
         {
             groundRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
+            blood.transform.position = hit.point;
         }
         model.transform.rotation = model.transform.rotation * groundRotation;
-        blood.transform.position = hit.point;
         blood.SetActive(true);
 
         navMeshAgent.isStopped = true;

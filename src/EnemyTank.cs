@@ -68,6 +68,8 @@ public partial class EnemyTank : MonoBehaviour, IManagedUpdated
         // at 1 Hz.
         InvokeRepeating(Strings.Refresh, 0.2f, 1.0f);
         target = null;
+        // Out of range until the first Refresh measures the distance.
+        distanceToPlayer = Mathf.Infinity;
         RaycastHit hit;
         // On a miss, the previous groundRotation is kept.
         if (Physics.Raycast (transform.position + new Vector3(0, 0.2f, 0), -transform.up, out hit, 1f, shadowLayerMask))

@@ -69,6 +69,8 @@ public partial class EnemyWalker : MonoBehaviour, IManagedUpdated, IManagedLateU
         // First Refresh after 0.3 s, then at the interval shared with Hide_If_Alpha.
         InvokeRepeating(Strings.Refresh, 0.3f, Hide_If_Alpha.hideIfAlpha.refreshInterval);
         target = null;
+        // Out of range until the first Refresh measures the distance.
+        distanceToPlayer = Mathf.Infinity;
         RaycastHit hit;
         if (Physics.Raycast (transform.position + new Vector3(0, 0.2f, 0), -transform.up, out hit, 1f, shadowLayerMask))
         {

@@ -54,6 +54,7 @@ public partial class Enemy_Spawner : MonoBehaviour
 			if (spawnedObject != null)
 			{
 				LeanPool.Despawn(spawnedObject);
+				base.transform.position = startPosition;
 			}
 			spawnedObject = null;
 		}
@@ -95,6 +96,7 @@ public partial class Enemy_Spawner : MonoBehaviour
 			{
 				LeanPool.Despawn(spawnedObject);
 				spawnedObject = null;
+				base.transform.position = startPosition;
 			}
 		}
 	}

@@ -43,8 +43,8 @@ public class Hide_If_Alpha : MonoBehaviour, IManagedUpdated {
         float offset = CustomShaders.cullingOffset + 5.5f;
         for (int i = 0; i < renderers.Length; i++) {
             if (renderers[i] != null) {
-                // dist holds the squared horizontal distance here.
-                dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(centers[i].x, centers[i].z)).sqrMagnitude;
+                // dist holds the horizontal distance here.
+                dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(centers[i].x, centers[i].z)).magnitude;
                 if (dist > offset) {
                     renderers[i].enabled = false;
                 }
@@ -73,7 +73,7 @@ public class Hide_If_Alpha : MonoBehaviour, IManagedUpdated {
                 return;
             }
             if (renderers[i] != null) {
-                dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(centers[i].x, centers[i].z)).sqrMagnitude;
+                dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(centers[i].x, centers[i].z)).magnitude;
                 if (dist > offset) {
                     renderers[i].enabled = false;
                 }

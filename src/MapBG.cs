@@ -20,12 +20,18 @@ public class MapBG : MonoBehaviour, IManagedUpdated
 
     void OnEnable() 
     {
-        ManagedUpdate.Instance.Register(this);
+        // Outside play mode the dispatcher never wakes; Update refreshes instead.
+        if (Application.isPlaying) ManagedUpdate.Instance.Register(this);
     }
 
     void OnDisable()
     {
-        ManagedUpdate.Instance.Unregister(this);
+        if (Application.isPlaying) ManagedUpdate.Instance.Unregister(this);
+    }
+
+    void Update()
+    {
+        if (!Application.isPlaying) ManageUpdate();
     }
 
     public void ManageUpdate()

@@ -23,7 +23,7 @@ public partial class Map_Refresh : MonoBehaviour
     void Awake()
     {
         // The objective camera's scene position is stored as an offset; TakeObjectiveTexture later
-        // moves the camera onto the objective.
+        // moves the camera to the objective plus this offset.
         objectiveCameraOffset = ObjectiveCamera.transform.position;
         waitForSeconds = new WaitForSeconds(updateFrequency);
         myCamera = GetComponent<Camera>();
@@ -46,7 +46,7 @@ public partial class Map_Refresh : MonoBehaviour
     }
 
     public void TakeObjectiveTexture() {
-        ObjectiveCamera.transform.position = objective.transform.position;
+        ObjectiveCamera.transform.position = objective.transform.position + objectiveCameraOffset;
         // Radius 1000 with max 1001 makes the shaders show the whole map for this capture.
         Shader.SetGlobalFloat("_Radius", 1000f);
         Shader.SetGlobalFloat("_MaxRadius", 1001f);
@@ -105,6 +105,17 @@ public partial class Map_Refresh : MonoBehaviour
         while(enabled) {
             myCamera.Render();
             yield return waitForSeconds;
+        }
+    }
+
+    void OnEnable()
+    {
+        // Enabled again after OnDisable (Start has already set the cameras up): the objective texture
+        // its camera still renders into is shared again and the foreground refresh restarts.
+        if (myCamera.targetTexture == FGRenderTexture)
+        {
+            ObjectiveRenderTexture = ObjectiveCamera.targetTexture;
+            StartCoroutine(Refresh());
         }
     }
 

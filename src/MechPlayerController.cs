@@ -742,7 +742,7 @@ public partial class MechPlayerController : PunBehaviour, IManagedUpdated, IMana
         {
             if (enemies[i].CompareTag(StaticStrings.Strings.Untagged))
             {
-                return;
+                continue;
             }
             enemies[i].GetComponent<Health>().Hit(missilePower);
         }

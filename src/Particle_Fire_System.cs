@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Particle_Fire_System : MonoBehaviour {
@@ -67,14 +68,16 @@ public class Particle_Fire_System : MonoBehaviour {
     [SerializeField]
     float hitRange = 1;
     /// <summary>
-    /// Damage goes to each collider's rigidbody object inside the hitRange sphere.
+    /// Damage goes once to each rigidbody object with a collider inside the hitRange sphere.
     /// </summary>
     public void Hit(Vector3 position)
     {
         Collider[] hitColliders = Physics.OverlapSphere(position, hitRange, hitLayerMask);
+        HashSet<Rigidbody> hitBodies = new HashSet<Rigidbody>();
         for (int i = 0; i < hitColliders.Length; i++)
         {
-            HitCharacter(hitColliders[i].attachedRigidbody.gameObject);
+            if (hitBodies.Add(hitColliders[i].attachedRigidbody))
+                HitCharacter(hitColliders[i].attachedRigidbody.gameObject);
         }
     }
 

@@ -56,7 +56,9 @@ public partial class Platform_Selection : MonoBehaviour
       // Response files pass a scripting define to the compiler, so platform-specific code is
       // selected by conditional compilation rather than at runtime.
       File.WriteAllText("Assets/csc.rsp", "-define:GEARVR");
+      File.WriteAllText("Assets/smcs.rsp", "-define:GEARVR");
       File.WriteAllText("Assets/mcs.rsp", "-define:GEARVR");
+      File.WriteAllText("Assets/gmcs.rsp", "-define:GEARVR");
       // UI raycasting stays off for headset builds and is enabled only for the mobile build.
       graphicsRaycaster.enabled = false;
 
@@ -95,6 +97,7 @@ public partial class Platform_Selection : MonoBehaviour
     }
     if (platform == Platforms.RIFT)
     {
+      File.WriteAllText("Assets/csc.rsp", "-define:RIFT");
       File.WriteAllText("Assets/smcs.rsp", "-define:RIFT");
       File.WriteAllText("Assets/mcs.rsp", "-define:RIFT");
       File.WriteAllText("Assets/gmcs.rsp", "-define:RIFT");
@@ -133,8 +136,9 @@ public partial class Platform_Selection : MonoBehaviour
     }
     if (platform == Platforms.MOBILE)
     {
-      // All three response files get the same define so every compiler that reads one of them sees
+      // All four response files get the same define so every compiler that reads one of them sees
       // the mobile symbol.
+      File.WriteAllText("Assets/csc.rsp", "-define:IOS_MOBILE");
       File.WriteAllText("Assets/smcs.rsp", "-define:IOS_MOBILE");
       File.WriteAllText("Assets/mcs.rsp", "-define:IOS_MOBILE");
       File.WriteAllText("Assets/gmcs.rsp", "-define:IOS_MOBILE");

@@ -46,10 +46,10 @@ public partial class Projectile : MonoBehaviour, IManagedUpdated
         // Uses a raycast to follow the projectiles path and make sure it doesnt go through any walls or players.
         if (Physics.Raycast(transform.position, transform.forward, out RaycastHit hit, moveAmount.magnitude * raycastAdvance, layerMask))
         {
-            // Untagged hits are ignored without moving, so the projectile stays in place while
-            // such a collider is ahead of it.
+            // Untagged hits are ignored: the projectile flies on through them.
             if(hit.collider.tag == Strings.Untagged)
             {
+                transform.position += moveAmount;
                 return;
             }
             // Only these four tags take damage; any other tagged hit just triggers the impact.
@@ -63,8 +63,8 @@ public partial class Projectile : MonoBehaviour, IManagedUpdated
         }
         else
         {
-            // Movement happens only when nothing is hit, so the projectile never steps past a
-            // collider.
+            // Movement happens only when nothing tagged is hit, so the projectile never steps past
+            // such a collider.
             transform.position += moveAmount;
         }
     }

@@ -58,9 +58,8 @@ public class RayCast_Pointer : MonoBehaviour
         RaycastHit hitInfo;
         if (Physics.Raycast(origin, base.transform.forward, out hitInfo, rayDistance, aimLayerMask))
         {
-            // This is a squared horizontal distance compared against an unsquared offset, so the
-            // threshold is not in matching units.
-            float num3 = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(hitInfo.point.x, hitInfo.point.z)).sqrMagnitude;
+            // The hit's horizontal distance from the section point.
+            float num3 = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(hitInfo.point.x, hitInfo.point.z)).magnitude;
             // Hits outside the visible sphere are re-cast from the hand with the mask that
             // excludes game objects.
             if (num3 > CustomShaders.cullingOffset + rayIgnoreDistance)

@@ -145,7 +145,9 @@ public class BehaviourTests : GameTest
         Assert.Equal((2f, 2f, 3f), (G("_Radius"), G("_MaxRadius"), CustomShaders.cullingOffset));
         Assert.True(Shader.IsKeywordEnabled("CLIP_SPHERE") && !Manager.respawning);
         Renderer ground = Find("Environment").Find("Ground").GetComponent<Renderer>();
-        Assert.True(ground.enabled && !Find("Environment").Find("Rock_2").GetComponent<Renderer>().enabled);
+        // Shown within 8.5 m of the section point (its culling offset 3 plus 5.5): the rock 6.7 m off, not the tree 9 m off.
+        Renderer rock = Find("Environment").Find("Rock_0").GetComponent<Renderer>();
+        Assert.True(ground.enabled && rock.enabled && !Find("Environment").Find("Tree_20").GetComponent<Renderer>().enabled);
         Assert.False(Find("Hut_Group").Find("Hut").gameObject.activeSelf || Find("Fire").GetComponent<ParticleSystem>().isPlaying);
         Assert.False(mech.body.enabled || mech.box.enabled || mech.light.enabled);
         Assert.True(mech.marker.enabled);
@@ -154,7 +156,7 @@ public class BehaviourTests : GameTest
         Move(0f, 0f);
         Run(0.5f);
         Assert.Equal(Manager.localPlayer.transform.position.z, CustomShaders.sectionPoint.z, 1);
-        Assert.True(mech.body.enabled && mech.box.enabled && mech.light.enabled && !ground.enabled);
+        Assert.True(mech.body.enabled && mech.box.enabled && mech.light.enabled && ground.enabled && !rock.enabled);
     }
 
     [Fact]
@@ -407,21 +409,25 @@ public class BehaviourTests : GameTest
         Platform_Selection selection = Find("Platform_Selection").GetComponent<Platform_Selection>();
         GraphicRaycaster raycaster = Find("MENUS").GetComponent<GraphicRaycaster>();
         GameObject remote = Cam("GearVRRemote").gameObject, touch = Cam("TouchControls").gameObject;
+        Transform pointerParent = RayCast_Pointer.raycastPointer.transform.parent;
         // Edited in the editor (not playing), it writes the chosen platform's define files and shows its objects.
         InTempProject(() =>
         {
             Probe.Send(selection, "OnValidate");
             Assert.Empty(Directory.GetFiles("Assets"));
             Host.IsPlaying = false;
-            foreach (var (platform, written) in new[] { (Platform_Selection.Platforms.GEARVR, "cscGEARVR mcsGEARVR"),
-                (Platform_Selection.Platforms.RIFT, "gmcsRIFT mcsRIFT smcsRIFT"), (Platform_Selection.Platforms.MOBILE, "gmcsIOS_MOBILE mcsIOS_MOBILE smcsIOS_MOBILE") })
+            // Each choice rewrites all four compilers' define files.
+            foreach (var (platform, written) in new[] { (Platform_Selection.Platforms.GEARVR, "cscGEARVR gmcsGEARVR mcsGEARVR smcsGEARVR"),
+                (Platform_Selection.Platforms.RIFT, "cscRIFT gmcsRIFT mcsRIFT smcsRIFT"), (Platform_Selection.Platforms.MOBILE, "cscIOS_MOBILE gmcsIOS_MOBILE mcsIOS_MOBILE smcsIOS_MOBILE"),
+                (Platform_Selection.Platforms.GEARVR, "cscGEARVR gmcsGEARVR mcsGEARVR smcsGEARVR") })
             {
-                Array.ForEach(Directory.GetFiles("Assets"), File.Delete);
                 selection.platform = platform;
                 Probe.Send(selection, "OnValidate");
                 Assert.Equal(written, string.Join(" ", Directory.GetFiles("Assets", "*.rsp").OrderBy(f => f).Select(f => Path.GetFileNameWithoutExtension(f) + File.ReadAllText(f).Substring(8))));
                 Assert.True(File.Exists("Assets/empty.cs"));
                 Assert.Equal((platform == Platform_Selection.Platforms.GEARVR, platform == Platform_Selection.Platforms.MOBILE, platform == Platform_Selection.Platforms.MOBILE), (remote.activeSelf, touch.activeSelf, raycaster.enabled));
+                // The remote carries the pointer while shown and hands it back to its own parent when hidden.
+                Assert.Same(remote.activeSelf ? remote.transform : pointerParent, RayCast_Pointer.raycastPointer.transform.parent);
             }
         });
         ToMain();

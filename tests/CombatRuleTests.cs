@@ -1,5 +1,5 @@
-// The rules J12-J21 rest on: one hit per frame, the drop rule, the spawner's cooldown, the heal cap, the cloak, the
-// reload retreat.
+// The rules J12-J21 rest on: one hit per frame, the drop rule, the spawner's cooldown and home, the heal cap, the cloak,
+// the reload retreat.
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -74,6 +74,31 @@ public class CombatRuleTests : GameTest
         Drive(0f, 1f, 1f);
         Run(1.5f);
         Assert.True(Field<GameObject>(spawner, "spawnedObject").GetComponent<Health>().alive);
+    }
+
+    [Fact]
+    public void ATankWaitsForItsFirstDistanceCheckAndItsSpawnerGoesHomeWhenItLeaves()
+    {
+        // Stage 2's first spawner sends a tank 3 m ahead, out of its 2 m range.
+        MechPlayerController p = Play(2, 0, true);
+        Enemy_Spawner spawner = GameObject.Find("Enemy_Spawner").GetComponent<Enemy_Spawner>();
+        Drive(0f, 1f, 3.2f);
+        while (Field<GameObject>(spawner, "spawnedObject") == null)
+        {
+            Host.Frame();
+        }
+        EnemyTank tank = Field<GameObject>(spawner, "spawnedObject").GetComponent<EnemyTank>();
+        Host.Frame();
+        Assert.Null(Field<Transform>(tank, "target"));
+        // Engaged, it chases the player, who drives off: it goes, and its spawner stands where it stood.
+        Run(1f);
+        Drive(0f, 1f, 2.4f);
+        Run(4f);
+        Drive(0f, -1f, 2f);
+        Assert.True(tank.transform.position.z < 6.9f);
+        Drive(0f, -1f, 2f);
+        Assert.False(tank.gameObject.activeSelf);
+        Assert.Equal(new Vector3(0f, 0f, 7f), spawner.transform.position);
     }
 
     [Fact]

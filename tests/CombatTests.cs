@@ -166,6 +166,11 @@ public class CombatTests : GameTest
         Assert.Equal("Untagged", infantry.tag);
         Assert.True(Field<GameObject>(infantry, "blood").activeSelf);
         Assert.False(infantry.navMeshAgent.enabled);
+        // The body stays until it lies more than 5 m (twice the sphere's 2 m, plus 1) from the section point.
+        Drive(0f, -1f, 1.5f);
+        Assert.True(infantry.gameObject.activeSelf);
+        Drive(0f, -1f, 2.5f);
+        Assert.False(infantry.gameObject.activeSelf);
     }
 
     [Fact]
@@ -302,15 +307,28 @@ public class CombatTests : GameTest
         Transform objective = Map_Refresh.mapRefresh.objective.transform;
         Assert.Equal(LevelScene.Goal, objective.position);
         Assert.True(GameObject.Find("Objective_Line").GetComponent<LineRenderer>().enabled);
+        // Switched off and on again, the map still shares the objective texture its camera renders into, and
+        // renders its foreground again.
+        Map_Refresh.mapRefresh.enabled = false;
+        Map_Refresh.mapRefresh.enabled = true;
+        int foreground = Map_Refresh.FGRenderTexture.RenderCount;
         Drive(0f, 1f, 3.5f);
         Run(0.6f);
+        Assert.True(Map_Refresh.FGRenderTexture.RenderCount > foreground);
         Assert.NotNull(GameObject.Find("Objective_Goal"));
         Assert.InRange(Campaign_Spawn.instance.transform.position.z, 3.5f, 4.3f);
+        // The objective camera frames the objective from its offset in the scene, 6 m above.
+        Camera objectiveCamera = Field<Camera>(Map_Refresh.mapRefresh, "ObjectiveCamera");
+        Assert.Equal(objective.position + new Vector3(0f, 6f, 0f), objectiveCamera.transform.position);
+        Assert.Same(objectiveCamera.targetTexture, Objective_Map_Texture.objectiveMapTexture.image.texture);
         Assert.Equal(CustomShaders.sectionPoint, GameObject.Find("Section_Indicator").transform.position);
 
         // The boss trigger wakes the walker; its turret is a weak spot (hits doubled) that falls when it dies.
         Drive(0f, 1f, 2.2f);
-        Run(0.6f);
+        Run(0.3f);
+        // Woken 5 m off, the walker waits for its first distance check instead of taking the player at once.
+        Assert.Null(Field<Transform>(GameObject.Find("Boss_Walker").GetComponent<EnemyWalker>(), "target"));
+        Run(0.3f);
         Health boss = GameObject.Find("Boss_Walker").GetComponent<Health>();
         Health turret = boss.transform.Find("Model/Turret").GetComponent<Health>();
         turret.Hit(100f);

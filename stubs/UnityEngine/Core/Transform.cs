@@ -103,6 +103,12 @@ namespace UnityEngine
             {
                 return;
             }
+            if (ReferenceEquals(parent, this))
+            {
+                // Unity refuses it too.
+                Debug.LogError("Cannot set the parent of '" + name + "' to itself");
+                return;
+            }
             GameObject g = gameObject;
             bool was = g.activeInHierarchy;
             Vector3 p = position, s = lossyScale;
