@@ -27,15 +27,6 @@ public class BehaviourTests : GameTest
 
     static float Yaw(Transform t) => t.eulerAngles.y > 180f ? t.eulerAngles.y - 360f : t.eulerAngles.y;
 
-    static void Until(Func<bool> done, float seconds = 20f)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
-        {
-            Host.Frame();
-        }
-        Assert.True(done());
-    }
-
     static void ToMain()
     {
         Run(0.2f);

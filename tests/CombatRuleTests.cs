@@ -83,10 +83,7 @@ public class CombatRuleTests : GameTest
         MechPlayerController p = Play(2, 0, true);
         Enemy_Spawner spawner = GameObject.Find("Enemy_Spawner").GetComponent<Enemy_Spawner>();
         Drive(0f, 1f, 3.2f);
-        while (Field<GameObject>(spawner, "spawnedObject") == null)
-        {
-            Host.Frame();
-        }
+        Until(() => Field<GameObject>(spawner, "spawnedObject") != null);
         EnemyTank tank = Field<GameObject>(spawner, "spawnedObject").GetComponent<EnemyTank>();
         Host.Frame();
         Assert.Null(Field<Transform>(tank, "target"));

@@ -34,16 +34,6 @@ public class OnlineTests : GameTest
         Run(0.5f);
     }
 
-    /// <summary>Frames until the condition holds (at most max seconds).</summary>
-    static void Until(Func<bool> done, float max)
-    {
-        for (float t = 0f; !done() && t < max; t += 0.05f)
-        {
-            Run(0.05f);
-        }
-        Assert.True(done());
-    }
-
     [Fact]
     public void J22_MultiMenuConnectsAndShowsRegionMatchesPlayersAndLobbyButtons()
     {
