@@ -1,4 +1,4 @@
-// J31 camera, J32 section sphere, J33 UI behaviours, J34 effects, J35 tools, run from the start's menus, levels and
+// Camera, section sphere, UI behaviours, effects and tools, run from the start's menus, levels and
 // Test scene. Then their rules.
 using System;
 using System.IO;
@@ -67,7 +67,7 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void J31_CameraEasesToEachModeFollowsAndSnapsToAMatchedRotationAfterHalfASecond()
+    public void CameraEasesToEachModeFollowsAndSnapsToAMatchedRotationAfterHalfASecond()
     {
         Transform cam = Camera.main.transform, rig = Find("CAMERA");
         GameObject touch = Cam("TouchControls").gameObject, rotate = Cam("RotateControls").gameObject;
@@ -126,7 +126,7 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void J32_SectionSphereFadesInAroundThePlayerAndHidesWhatLiesBeyond()
+    public void SectionSphereFadesInAroundThePlayerAndHidesWhatLiesBeyond()
     {
         var mech = Character(new Vector3(1.5f, 0f, 6f));
         Tutorial(0.5f);
@@ -222,7 +222,7 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void J33_MenuAndHudBehaviours()
+    public void MenuAndHudBehaviours()
     {
         Run(0.2f);
         Image glow = Probe.In<Image>("MENU_INTRO", "PressAnyKey");
@@ -333,7 +333,7 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void J34_LevelAndMechEffects()
+    public void LevelAndMechEffects()
     {
         Assert.DoesNotContain("MENU_INTRO", Menu());
         Assert.Same(Cam("RemoteDebug").GetComponent<TextMesh>(), GearVRRemoteDebug.instance.textMesh);
@@ -395,7 +395,7 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void J35_PlatformSelectionDebugButtonAndTheTestScenesBenchmarkAndMoveTest()
+    public void PlatformSelectionDebugButtonAndTheTestScenesBenchmarkAndMoveTest()
     {
         Platform_Selection selection = Find("Platform_Selection").GetComponent<Platform_Selection>();
         GraphicRaycaster raycaster = Find("MENUS").GetComponent<GraphicRaycaster>();
@@ -442,7 +442,7 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void J35_TheTestScenesGunProjectileAndTracerHitTheMechAtTheSpawnAndItsQueueHolds()
+    public void TheTestScenesGunProjectileAndTracerHitTheMechAtTheSpawnAndItsQueueHolds()
     {
         Player_SyncHealth health = CombatTests.Play(1).GetComponent<Player_SyncHealth>();
         float before = health.health;
@@ -462,7 +462,7 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void J35_TheArenasSpawnPointsListThemselvesAndItsPadLoadsLevel1()
+    public void TheArenasSpawnPointsListThemselvesAndItsPadLoadsLevel1()
     {
         ToMain();
         EnterArena();

@@ -1,4 +1,4 @@
-// The rules J12-J21 rest on: one hit per frame, the drop rule, the spawner's cooldown and home, the heal cap, the cloak,
+// The rules combat rests on: one hit per frame, the drop rule, the spawner's cooldown and home, the heal cap, the cloak,
 // the reload retreat.
 using UnityEngine;
 using UnityEngine.Networking;

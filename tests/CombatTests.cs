@@ -1,4 +1,4 @@
-// J12-J21: combat in a level, played from the main menu through the start's level and prefab builders.
+// Combat in a level, played from the main menu through the start's level and prefab builders.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -39,7 +39,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J12_StickDrivesTheTurretTurnsFireUsesAmmoAndReloads()
+    public void StickDrivesTheTurretTurnsFireUsesAmmoAndReloads()
     {
         MechPlayerController p = Play(1);
         Character_Spec spec = p.mechCharacterStats.characterSpec;
@@ -84,7 +84,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J13_MortarsKillTheLockedTargetCloakAndShieldLastCloakTime()
+    public void MortarsKillTheLockedTargetCloakAndShieldLastCloakTime()
     {
         MechPlayerController p = Play(1, 0, true);
         Drive(0f, 1f, 3.2f);
@@ -121,7 +121,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J14_ParticleHitsAndBlastsDamageAndHitNumbersFade()
+    public void ParticleHitsAndBlastsDamageAndHitNumbersFade()
     {
         MechPlayerController p = Play(1, 0, true);
         Health infantry = FirstInfantry(p);
@@ -148,7 +148,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J15_InfantryEngagesWithinRangeFiresAndDiesBleeding()
+    public void InfantryEngagesWithinRangeFiresAndDiesBleeding()
     {
         MechPlayerController p = Play(1, 0, true);
         EnemyInfantry infantry = FirstInfantry(p).GetComponent<EnemyInfantry>();
@@ -174,7 +174,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J16_EnemyHealthShowsItsBarDiesOnceAndTellsItsSpawnerShieldFlashes()
+    public void EnemyHealthShowsItsBarDiesOnceAndTellsItsSpawnerShieldFlashes()
     {
         MechPlayerController p = Play(1, 0, true);
         Health infantry = FirstInfantry(p);
@@ -215,7 +215,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J17_SpawnerSpawnsNearAndDespawnsAwayDropShipLandsABotMech()
+    public void SpawnerSpawnsNearAndDespawnsAwayDropShipLandsABotMech()
     {
         MechPlayerController p = Play(1, 0, true);
         Enemy_Spawner spawner = GameObject.Find("Enemy_Spawner").GetComponent<Enemy_Spawner>();
@@ -256,7 +256,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J18_PickupsSnapToTheGroundHealShieldAndCloakAndAreUsedUp()
+    public void PickupsSnapToTheGroundHealShieldAndCloakAndAreUsedUp()
     {
         MechPlayerController p = Play(1, 0, true);
         Health_Pickup repair = GameObject.Find("HealthPickup(Clone)").GetComponent<Health_Pickup>();
@@ -278,7 +278,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J19_MasterAppliesHitsOwnerHealsSmokeBelow50AndDeathExplodes()
+    public void MasterAppliesHitsOwnerHealsSmokeBelow50AndDeathExplodes()
     {
         MechPlayerController p = Play(1, 0, true);
         Player_SyncHealth health = p.GetComponent<Player_SyncHealth>();
@@ -301,7 +301,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J20_TriggersMoveTheObjectiveAndTheBossTakesItsReactorWithIt()
+    public void TriggersMoveTheObjectiveAndTheBossTakesItsReactorWithIt()
     {
         MechPlayerController p = Play(3, 0, true);
         Transform objective = Map_Refresh.mapRefresh.objective.transform;
@@ -346,7 +346,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J21_AMineHurtsAnotherPlayerOnceAndBlowsUp()
+    public void AMineHurtsAnotherPlayerOnceAndBlowsUp()
     {
         MechPlayerController p = Play(4, 0, true);
         Assert.NotNull(GameObject.Find("Mine(Clone)"));

@@ -1,4 +1,4 @@
-// J2-J10: the menus, the campaign, a level played, cleared and lost, endless and the leaderboards, driven as the
+// The menus, the campaign, a level played, cleared and lost, endless and the leaderboards, driven as the
 // start's commands drive them.
 using System.Linq;
 using UnityEngine;
@@ -30,7 +30,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_AnyKeyOpensTheMainMenuOffline()
+    public void AnyKeyOpensTheMainMenuOffline()
     {
         Run(0.2f);
         Assert.NotEqual("", Info());
@@ -44,7 +44,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J3_EachMenuButtonShowsItsMenuAndPauseStopsTime()
+    public void EachMenuButtonShowsItsMenuAndPauseStopsTime()
     {
         PressAnyKey();
         foreach (string[] m in new[] { new[] { "MenuOptions", "MENU_OPTIONS" }, new[] { "MenuExit", "MENU_EXIT" }, new[] { "MenuDev", "MENU_DEV" },
@@ -100,7 +100,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_QuitOnTheExitMenuEndsTheProgram()
+    public void QuitOnTheExitMenuEndsTheProgram()
     {
         PressAnyKey();
         Call("MenuExit");
@@ -111,7 +111,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J5_CampaignOpensTheTutorialFirstThenTheStagesByProgress()
+    public void CampaignOpensTheTutorialFirstThenTheStagesByProgress()
     {
         PressAnyKey();
         Call("SingleMenu");
@@ -144,7 +144,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J6_LoadingAStageOpensTheMechMenuAndSpawnsTheChosenMech()
+    public void LoadingAStageOpensTheMechMenuAndSpawnsTheChosenMech()
     {
         PressAnyKey();
         PlayerPrefsX.SetBool("TutorialCompleted", true);
@@ -175,7 +175,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J7_ReachingTheGoalClearsTheStageWithMedalsAndScore()
+    public void ReachingTheGoalClearsTheStageWithMedalsAndScore()
     {
         PlayStage("SingleMenu", 1);
         Drive(0f, 1f, 13f);
@@ -193,7 +193,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J8_DeathShowsMechDestroyedThenTheMechMenuAgain()
+    public void DeathShowsMechDestroyedThenTheMechMenuAgain()
     {
         MechPlayerController player = PlayStage("SingleMenu", 2);
         player.GetComponent<Player_SyncHealth>().TakeHit(1000f);
@@ -208,7 +208,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J9_EndlessShowsTheBoardAndDeathSavesTheBestKills()
+    public void EndlessShowsTheBoardAndDeathSavesTheBestKills()
     {
         PressAnyKey();
         Call("EndlessMenu");
@@ -228,7 +228,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J10_TheScoreMenuShowsTheCampaignBoardThenTheMultiplayerOne()
+    public void TheScoreMenuShowsTheCampaignBoardThenTheMultiplayerOne()
     {
         PressAnyKey();
         Manager.WriteLeaderBoard("leaderboard", 1234f);

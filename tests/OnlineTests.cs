@@ -1,4 +1,4 @@
-// J22-J28: online play against the in-process server stand-in; other phones are the stand-in's remote players.
+// Online play against the in-process server stand-in; other phones are the stand-in's remote players.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,7 +35,7 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void J22_MultiMenuConnectsAndShowsRegionMatchesPlayersAndLobbyButtons()
+    public void MultiMenuConnectsAndShowsRegionMatchesPlayersAndLobbyButtons()
     {
         Run(0.2f);
         Host.PressAnyKey();
@@ -94,7 +94,7 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void J23_NoOpenRoomOpensStageMenu_CreateNewMultiGameMakesRoomLoadsLevelAndWaits()
+    public void NoOpenRoomOpensStageMenu_CreateNewMultiGameMakesRoomLoadsLevelAndWaits()
     {
         Lobby();
         Call("FindRandomMultiGame");
@@ -140,7 +140,7 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void J24_WaitingRoomShowsRemainingAndContinue_CountdownsSpawnMech0AtOwnMatchSpawn()
+    public void WaitingRoomShowsRemainingAndContinue_CountdownsSpawnMech0AtOwnMatchSpawn()
     {
         Created();
         Assert.Equal("3", T("MENU_MULTI_WAIT/Remaining"));
@@ -224,7 +224,7 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void J25_MatchClosesRoomRunsClock_DeathScoresTheClosestEnemy_HudAndResultsShowTheLeader()
+    public void MatchClosesRoomRunsClock_DeathScoresTheClosestEnemy_HudAndResultsShowTheLeader()
     {
         PhotonPlayer bob = Started();
         Assert.False(PhotonNetwork.room.IsOpen);
@@ -280,7 +280,7 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void J26_JoinLeaveInviteMasterSwitchAndLeavingTheRoom()
+    public void JoinLeaveInviteMasterSwitchAndLeavingTheRoom()
     {
         Created();
         PhotonPlayer bob = PhotonNetwork.HostAddPlayer("Bob");
@@ -305,7 +305,7 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void J27_AnotherPlayersMechIsARedEnemy_EnabledAfterHalfASecond_WithItsIdNameCharacterAndNameTag()
+    public void AnotherPlayersMechIsARedEnemy_EnabledAfterHalfASecond_WithItsIdNameCharacterAndNameTag()
     {
         PhotonPlayer bob = Started();
         GameObject mech = PhotonNetwork.HostInstantiate(bob, "Player", new Vector3(3f, 0f, -3f), Quaternion.identity);
@@ -333,7 +333,7 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void J28_HeadsetVoiceSwitchAndOnlinePlayTurnTheRecorderOnAndOff_HighlightsFollow()
+    public void HeadsetVoiceSwitchAndOnlinePlayTurnTheRecorderOnAndOff_HighlightsFollow()
     {
         Created();
         GameObject voice = Device_Checker.instance.localVoicePrefab;

@@ -1,5 +1,5 @@
-// J29 (option switches) and J30 (quality, profiles, dev cycles, FPS counters) from the MainMenu's options and dev
-// menus, then their rules. Probe: small readers the issue-9 tests share.
+// Option switches, quality, profiles, dev cycles and FPS counters from the MainMenu's options and dev
+// menus, then their rules. Probe: small readers these tests share.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -47,7 +47,7 @@ public class OptionsTests : GameTest
     static Text Fps() => Camera.main.transform.Find("FPS").GetComponent<Text>();
 
     [Fact]
-    public void J29_OptionSwitchesSaveTheirValueAndDriveAimVoiceAndMixer()
+    public void OptionSwitchesSaveTheirValueAndDriveAimVoiceAndMixer()
     {
         Open("MenuOptions");
         Assert.Equal("MENU_OPTIONS", Menu());
@@ -86,7 +86,7 @@ public class OptionsTests : GameTest
     }
 
     [Fact]
-    public void J30_QualityProfilesDevCyclesAndFpsCounters()
+    public void QualityProfilesDevCyclesAndFpsCounters()
     {
         Run(0.2f);
         // At boot: unsaved quality gives level 3, the medium profile, AA from the dev cycle, render scale 1 said.

@@ -1,4 +1,4 @@
-// J11 and the rules the campaign, scoring and progress rest on: medals and best score, arrays of the wrong length
+// Progress, and the rules the campaign, scoring and progress rest on: medals and best score, arrays of the wrong length
 // reset, endless best kept, unlock by progress.
 using System.IO;
 using UnityEngine;
@@ -32,7 +32,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void J11_ProgressIsSavedSurvivesARestartAndTheDevButtonsResetOrUnlockIt()
+    public void ProgressIsSavedSurvivesARestartAndTheDevButtonsResetOrUnlockIt()
     {
         string file = Path.GetTempFileName();
         try

@@ -1,4 +1,4 @@
-// J1: the start boots MainMenu as Unity would load it.
+// The start boots MainMenu as Unity would load it.
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests : GameTest
 {
     [Fact]
-    public void J1_MainMenuShowsTheIntroWithIslandMusicAndMenuSnapshot()
+    public void MainMenuShowsTheIntroWithIslandMusicAndMenuSnapshot()
     {
         // Every menu was switched on once: the game menu and the intro hid themselves as they woke.
         Assert.Equal(16, Menu().Split(',').Length);
