@@ -384,9 +384,9 @@ public partial class MechPlayerController : PunBehaviour, IManagedUpdated, IMana
         var enemies = GameObject.FindGameObjectsWithTag("Enemy");
         if (enemies != null)
         {
-            GameObject test = null;
-            test = GetClosestEnemy(enemies);
-            if (test != null)
+            GameObject closestEnemy = null;
+            closestEnemy = GetClosestEnemy(enemies);
+            if (closestEnemy != null)
             {
                 lockIcon.SetTarget(GetClosestEnemy(enemies).GetComponent<Collider>());
             }

@@ -1377,15 +1377,15 @@ public partial class PhotonNetworkManager : PunBehaviour, IManagedUpdated
         if (!PhotonNetwork.offlineMode)
         {
             Vector3 _PlayerPosition = localPlayer.transform.position;
-            GameObject[] _ClosestPlayer = GameObject.FindGameObjectsWithTag(StaticStrings.Strings.Enemy);
-            if (_ClosestPlayer.Length > 0)
+            GameObject[] _Enemies = GameObject.FindGameObjectsWithTag(StaticStrings.Strings.Enemy);
+            if (_Enemies.Length > 0)
             {
-                GameObject _ClosestGameObject = _ClosestPlayer[0];
-                foreach (GameObject _ClosestPlayerDistance in _ClosestPlayer)
+                GameObject _ClosestGameObject = _Enemies[0];
+                foreach (GameObject _Enemy in _Enemies)
                 {
-                    if (Vector3.Distance(_PlayerPosition, _ClosestPlayerDistance.transform.position) < Vector3.Distance(_PlayerPosition, _ClosestGameObject.transform.position))
+                    if (Vector3.Distance(_PlayerPosition, _Enemy.transform.position) < Vector3.Distance(_PlayerPosition, _ClosestGameObject.transform.position))
                     {
-                        _ClosestGameObject = _ClosestPlayerDistance;
+                        _ClosestGameObject = _Enemy;
                     }
                 }
 
@@ -1436,7 +1436,7 @@ public partial class PhotonNetworkManager : PunBehaviour, IManagedUpdated
 
     public void InviteFriends()
     {
-        if (oculusRoom != (ulong)0)
+        if (oculusRoom != 0)
         {
             Oculus.Platform.Rooms.Leave(oculusRoom);
             oculusRoom = 0;
