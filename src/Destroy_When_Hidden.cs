@@ -24,8 +24,8 @@ public class Destroy_When_Hidden : MonoBehaviour, IManagedUpdated
 			base.gameObject.SetActive(false);
 			return;
 		}
-		float num = Vector3.Distance(CustomShaders.sectionPoint, base.transform.position);
-		if (num > Stage_Clear.stageClear.spawnDistance)
+		float distance = Vector3.Distance(CustomShaders.sectionPoint, base.transform.position);
+		if (distance > Stage_Clear.stageClear.spawnDistance)
 		{
 			LeanPool.Despawn(base.gameObject, 0f);
 		}

@@ -18,43 +18,43 @@ public partial class EnableDisableOffline : MonoBehaviour
 				// In each mode the other groups are turned off before its own group is turned on.
 				onlineObjects[i].SetActive(value: false);
 			}
-			for (int j = 0; j < endlessObjects.Length; j++)
+			for (int i = 0; i < endlessObjects.Length; i++)
 			{
-				endlessObjects[j].SetActive(value: false);
+				endlessObjects[i].SetActive(value: false);
 			}
-			for (int k = 0; k < offlineObjects.Length; k++)
+			for (int i = 0; i < offlineObjects.Length; i++)
 			{
-				offlineObjects[k].SetActive(value: true);
+				offlineObjects[i].SetActive(value: true);
 			}
 		}
 		if (PhotonNetworkManager.ConnectionMode == PhotonNetworkManager.Mode.MultiPlayer)
 		{
-			for (int l = 0; l < offlineObjects.Length; l++)
+			for (int i = 0; i < offlineObjects.Length; i++)
 			{
-				offlineObjects[l].SetActive(value: false);
+				offlineObjects[i].SetActive(value: false);
 			}
-			for (int m = 0; m < endlessObjects.Length; m++)
+			for (int i = 0; i < endlessObjects.Length; i++)
 			{
-				endlessObjects[m].SetActive(value: false);
+				endlessObjects[i].SetActive(value: false);
 			}
-			for (int n = 0; n < onlineObjects.Length; n++)
+			for (int i = 0; i < onlineObjects.Length; i++)
 			{
-				onlineObjects[n].SetActive(value: true);
+				onlineObjects[i].SetActive(value: true);
 			}
 		}
 		if (PhotonNetworkManager.ConnectionMode == PhotonNetworkManager.Mode.Endless)
 		{
-			for (int num = 0; num < onlineObjects.Length; num++)
+			for (int i = 0; i < onlineObjects.Length; i++)
 			{
-				onlineObjects[num].SetActive(value: false);
+				onlineObjects[i].SetActive(value: false);
 			}
-			for (int num2 = 0; num2 < offlineObjects.Length; num2++)
+			for (int i = 0; i < offlineObjects.Length; i++)
 			{
-				offlineObjects[num2].SetActive(value: false);
+				offlineObjects[i].SetActive(value: false);
 			}
-			for (int num3 = 0; num3 < endlessObjects.Length; num3++)
+			for (int i = 0; i < endlessObjects.Length; i++)
 			{
-				endlessObjects[num3].SetActive(value: true);
+				endlessObjects[i].SetActive(value: true);
 			}
 		}
 	}

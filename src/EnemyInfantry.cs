@@ -67,7 +67,7 @@ public partial class EnemyInfantry : MonoBehaviour, IManagedUpdated
 
         // Each enemy gets its own projectile system. Parenting with worldPositionStays false gives
         // it the muzzle's local pose.
-        GameObject bullet = (GameObject)Instantiate(projectilePrefab.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject bullet = Instantiate(projectilePrefab.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
         particleFireSystem = bullet.GetComponent<Particle_Fire_System>();
         particleFireSystem.transform.SetParent(muzzle.transform, false);
     }
@@ -127,9 +127,9 @@ public partial class EnemyInfantry : MonoBehaviour, IManagedUpdated
         // return to the pool. Everything below is skipped for the dead.
         if(!health.alive)
         {
-            Vector2 point1 = new Vector2 (CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z);
-            Vector2 point2 = new Vector2 (transform.position.x, transform.position.z);
-            float distance = (point1 - point2).magnitude;
+            Vector2 sectionPointXZ = new Vector2 (CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z);
+            Vector2 positionXZ = new Vector2 (transform.position.x, transform.position.z);
+            float distance = (sectionPointXZ - positionXZ).magnitude;
 
             if(distance > (Sphere_Section.sphere_Section.maxRadius*2f) + Sphere_Section.sphere_Section.cullingOffset)
             {

@@ -9,16 +9,16 @@ namespace CurvedUI
 	{
 		public override void Process()
 		{
-			bool flag = SendUpdateEventToSelectedObject();
+			bool usedEvent = SendUpdateEventToSelectedObject();
 			if (base.eventSystem.sendNavigationEvents)
 			{
-				if (!flag)
+				if (!usedEvent)
 				{
 					// Move and submit events are only sent while no earlier handler used the
 					// event.
-					flag |= SendMoveEventToSelectedObject();
+					usedEvent |= SendMoveEventToSelectedObject();
 				}
-				if (!flag)
+				if (!usedEvent)
 				{
 					SendSubmitEventToSelectedObject();
 				}
