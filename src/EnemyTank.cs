@@ -47,7 +47,7 @@ public partial class EnemyTank : MonoBehaviour, IManagedUpdated
 
         // The projectile system starts on the first barrel and is moved to the current barrel on
         // each shot.
-        GameObject bullet = (GameObject)Instantiate (projectilePrefab.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject bullet = Instantiate (projectilePrefab.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
         particleFireSystem = bullet.GetComponent<Particle_Fire_System>();
         particleFireSystem.transform.SetParent(muzzle[0].transform, false);
 

@@ -50,7 +50,7 @@ public partial class EnemyWalker : MonoBehaviour, IManagedUpdated, IManagedLateU
         health = GetComponent<Health>();
 
 
-        GameObject bullet = (GameObject)Instantiate (projectilePrefab.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject bullet = Instantiate (projectilePrefab.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
         particleFireSystem = bullet.GetComponent<Particle_Fire_System>();
         particleFireSystem.transform.SetParent(muzzle[0].transform, false);
 
