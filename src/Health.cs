@@ -173,13 +173,13 @@ public partial class Health : MonoBehaviour, IManagedUpdated {
                 myCollider.enabled = false;
             }
             
-            // A bonus spawns when dontDrop is true: half the time, or always once respawns exceed
+            // A bonus spawns when drop is true: half the time, or always once respawns exceed
             // 4.
-            bool dontDrop = Random.value > .5f;
+            bool drop = Random.value > .5f;
             if (Stage_Clear.stageClear.respawns > 4) {
-                dontDrop = true;
+                drop = true;
             }
-            if ((dropBonus != null) && (dontDrop)) {
+            if ((dropBonus != null) && (drop)) {
                 LeanPool.Spawn(dropBonus, transform.position + new Vector3(0, 0.1f, 0), Quaternion.identity);
             }
             if (explosion != null) {
