@@ -120,21 +120,21 @@ public partial class Mine : NetworkBehaviour, IManagedUpdated
             writer.Write(owner);
             return true;
         }
-        bool flag = false;
+        bool wroteDirtyBits = false;
         if ((base.syncVarDirtyBits & 1u) != 0u)
         {
-            if (!flag)
+            if (!wroteDirtyBits)
             {
                 writer.WritePackedUInt32(base.syncVarDirtyBits);
-                flag = true;
+                wroteDirtyBits = true;
             }
             writer.Write(owner);
         }
-        if (!flag)
+        if (!wroteDirtyBits)
         {
             writer.WritePackedUInt32(base.syncVarDirtyBits);
         }
-        return flag;
+        return wroteDirtyBits;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)
@@ -146,8 +146,8 @@ public partial class Mine : NetworkBehaviour, IManagedUpdated
             ___ownerNetId = reader.ReadNetworkId();
             return;
         }
-        int num = (int)reader.ReadPackedUInt32();
-        if ((num & 1) != 0)
+        int dirtyBits = (int)reader.ReadPackedUInt32();
+        if ((dirtyBits & 1) != 0)
         {
             owner = reader.ReadGameObject();
         }
