@@ -27,8 +27,8 @@ public partial class MechCharacterStats : Photon.PunBehaviour {
     InitCharacter(characterIndex);
   }
 
-  public void SelectCharacter( int i ) {
-    characterIndex = i;
+  public void SelectCharacter( int index ) {
+    characterIndex = index;
     InitCharacter(characterIndex);
   }
 

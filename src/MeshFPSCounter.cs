@@ -62,7 +62,7 @@ public class MeshFPSCounter : MonoBehaviour
         {
             // Average over the interval, not 1/deltaTime of one frame: e.g. 31 frames in 0.51 s
             // gives about 60.78 FPS.
-            float FPS = (float)framesCount / framesTime;
+            float FPS = framesCount / framesTime;
             text.text = string.Format("{0:F2} FPS", FPS);
             text.color = FPS > 55 ? Color.green : (FPS > 30 ? Color.yellow : Color.red); //Set the text colour based on framerate
             // Reset both together so the next interval starts from zero frames and zero time.

@@ -51,10 +51,10 @@ public class Particle_Fire_System : MonoBehaviour {
         audioSourceProjectile.Play();
     }
 
-    public void Fire(float i)
+    public void Fire(float firePower)
     {
         audioSourceProjectile.clip = soundSourceProjectile[Random.Range(0, soundSourceProjectile.Length)];
-        power = i;
+        power = firePower;
         audioSourceProjectile.Play();
 
         // eulerAngles are in degrees but startRotation3D takes radians. For example, 90 becomes

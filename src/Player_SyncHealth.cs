@@ -88,12 +88,12 @@ public partial class Player_SyncHealth : Photon.PunBehaviour, IManagedUpdated
       Projection_Cylinder_Color.projectionCylinder.Hit();
   }
 
-  public void Heal(float hitAmount)
+  public void Heal(float healAmount)
   {
     // Healing is applied by the owning client, unlike damage, which is applied by the master.
     if (photonView.isMine)
     {
-      health += hitAmount;
+      health += healAmount;
       if (health > maxHealth) health = maxHealth;
       photonView.RPC(StaticStrings.Strings.SyncHealth, PhotonTargets.Others, health);
     }
