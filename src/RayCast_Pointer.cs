@@ -46,9 +46,9 @@ public class RayCast_Pointer : MonoBehaviour
     {
         // Starts the ray past the section sphere's cull edge so geometry hidden inside the
         // clipping sphere does not block the aim.
-        float num = Vector3.Distance(base.transform.position, CustomShaders.sectionPoint);
-        float num2 = num - CustomShaders.cullingOffset + rayExtraOffset;
-        Vector3 origin = base.transform.position + base.transform.forward.normalized * num2;
+        float distanceToSection = Vector3.Distance(base.transform.position, CustomShaders.sectionPoint);
+        float rayStartOffset = distanceToSection - CustomShaders.cullingOffset + rayExtraOffset;
+        Vector3 origin = base.transform.position + base.transform.forward.normalized * rayStartOffset;
         // While paused the ray starts at the hand, since the section culling is not applied to the
         // menu.
         if (PhotonNetworkManager.photonNetworkManager.paused)
@@ -59,10 +59,10 @@ public class RayCast_Pointer : MonoBehaviour
         if (Physics.Raycast(origin, base.transform.forward, out hitInfo, rayDistance, aimLayerMask))
         {
             // The hit's horizontal distance from the section point.
-            float num3 = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(hitInfo.point.x, hitInfo.point.z)).magnitude;
+            float horizontalDistance = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(hitInfo.point.x, hitInfo.point.z)).magnitude;
             // Hits outside the visible sphere are re-cast from the hand with the mask that
             // excludes game objects.
-            if (num3 > CustomShaders.cullingOffset + rayIgnoreDistance)
+            if (horizontalDistance > CustomShaders.cullingOffset + rayIgnoreDistance)
             {
                 if (Physics.Raycast(base.transform.position, base.transform.forward, out hitInfo, rayDistance, aimLayerMaskNoGameObjects))
                 {
