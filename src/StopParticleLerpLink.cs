@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class StopParticleLerpLink : MonoBehaviour, IManagedUpdated
 {
-    ParticleSystem render;
+    ParticleSystem particles;
 
     void Start()
     {
-        render = GetComponent<ParticleSystem>();
+        particles = GetComponent<ParticleSystem>();
     }
 
 

@@ -31,11 +31,11 @@ namespace TMPro.Examples
                     // NumberOfNPC times.
                     go.transform.position = new Vector3(0, 0, 0);
 
-                    TextMeshPro text = go.AddComponent<TextMeshPro>();
-                    text.alignment = TextAlignmentOptions.Center;
-                    text.fontSize = 96;
-                    text.text = "@";
-                    text.color = new Color32(255, 255, 0, 255);
+                    TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>();
+                    textMeshPro.alignment = TextAlignmentOptions.Center;
+                    textMeshPro.fontSize = 96;
+                    textMeshPro.text = "@";
+                    textMeshPro.color = new Color32(255, 255, 0, 255);
                 }
                 else
                 {
