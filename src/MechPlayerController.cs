@@ -384,11 +384,10 @@ public partial class MechPlayerController : PunBehaviour, IManagedUpdated, IMana
         var enemies = GameObject.FindGameObjectsWithTag("Enemy");
         if (enemies != null)
         {
-            GameObject closestEnemy = null;
-            closestEnemy = GetClosestEnemy(enemies);
+            GameObject closestEnemy = GetClosestEnemy(enemies);
             if (closestEnemy != null)
             {
-                lockIcon.SetTarget(GetClosestEnemy(enemies).GetComponent<Collider>());
+                lockIcon.SetTarget(closestEnemy.GetComponent<Collider>());
             }
             else
             {
