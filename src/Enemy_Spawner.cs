@@ -10,7 +10,7 @@ public partial class Enemy_Spawner : MonoBehaviour
 
 	private Vector3 startPosition;
 
-	private float lastSpawnTime;
+	private float coolDownLeft;
 
 	private GameObject spawnedObject;
 
@@ -63,7 +63,7 @@ public partial class Enemy_Spawner : MonoBehaviour
 			// The spawner follows its enemy so the distance checks track the enemy.
 			base.transform.position = spawnedObject.transform.position;
 		}
-		if (!(PhotonNetworkManager.photonNetworkManager.localPlayer != null))
+		if (PhotonNetworkManager.photonNetworkManager.localPlayer == null)
 		{
 			return;
 		}
@@ -74,10 +74,10 @@ public partial class Enemy_Spawner : MonoBehaviour
 			if (!PhotonNetworkManager.photonNetworkManager.localPlayerAlive)
 			{
 				// A dead player resets the cooldown, delaying the next spawn by one interval.
-				lastSpawnTime = 0.1f;
+				coolDownLeft = 0.1f;
 				return;
 			}
-			if (spawnedObject == null && lastSpawnTime < 0f && !PhotonNetworkManager.photonNetworkManager.respawning)
+			if (spawnedObject == null && coolDownLeft < 0f && !PhotonNetworkManager.photonNetworkManager.respawning)
 			{
 				spawnedObject = LeanPool.Spawn(Stage_Clear.stageClear.spawnableEnemies[randomEnemy], base.transform.position, Quaternion.identity);
 				spawnedObject.GetComponent<Health>().parent = this;
@@ -88,9 +88,9 @@ public partial class Enemy_Spawner : MonoBehaviour
 		{
 			// Cooldown only counts down while the player is out of range: coolDown 10 needs about
 			// 11 intervals away before spawning again.
-			if (lastSpawnTime > -0.1f)
+			if (coolDownLeft > -0.1f)
 			{
-				lastSpawnTime -= interval;
+				coolDownLeft -= interval;
 			}
 			if (spawnedObject != null)
 			{
@@ -107,7 +107,7 @@ public partial class Enemy_Spawner : MonoBehaviour
 	public void EnemyDestroyed()
 	{
 		spawnedObject = null;
-		lastSpawnTime = coolDown;
+		coolDownLeft = coolDown;
 		base.transform.position = startPosition;
 		Stage_Clear.stageClear.killedEnemies++;
 	}

@@ -60,12 +60,12 @@ public class CombatRuleTests : GameTest
         Enemy_Spawner spawner = infantry.parent;
         infantry.Hit(100f);
         Run(5f);
-        Assert.Equal(10f, Field<float>(spawner, "lastSpawnTime"));
+        Assert.Equal(10f, Field<float>(spawner, "coolDownLeft"));
         Assert.Null(Field<GameObject>(spawner, "spawnedObject"));
 
         Drive(0f, -1f, 1f);
         Run(5f);
-        Assert.InRange(Field<float>(spawner, "lastSpawnTime"), 3f, 6f);
+        Assert.InRange(Field<float>(spawner, "coolDownLeft"), 3f, 6f);
         Drive(0f, 1f, 1f);
         Run(3f);
         Assert.Null(Field<GameObject>(spawner, "spawnedObject"));

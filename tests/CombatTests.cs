@@ -197,7 +197,7 @@ public class CombatTests : GameTest
         Assert.Equal(infantry.transform.position, dead.transform.position);
         Assert.Equal(1, Stage_Clear.stageClear.killedEnemies);
         Assert.Null(Field<GameObject>(spawner, "spawnedObject"));
-        Assert.Equal(10f, Field<float>(spawner, "lastSpawnTime"));
+        Assert.Equal(10f, Field<float>(spawner, "coolDownLeft"));
         // The wreck goes back to its pool once it lies beyond spawn distance from the section point.
         Drive(0f, -1f, 1.5f);
         Assert.False(dead.activeSelf);
