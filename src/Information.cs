@@ -8,7 +8,7 @@ public class Information : MonoBehaviour {
     [SerializeField] private RectTransform rectTransform;
     private Vector3 size;
 
-    private Vector3 vector3_0 = new Vector3(0,0,0);
+    private Vector3 collapsedScale = new Vector3(0,0,0);
     private bool infoEnabled;
     private float finishTime;
     [SerializeField] private float showTime;
@@ -26,7 +26,7 @@ public class Information : MonoBehaviour {
     }
 
     private void Start() {
-        rectTransform.localScale = vector3_0;
+        rectTransform.localScale = collapsedScale;
         enabled = true;
     }
 
@@ -42,7 +42,7 @@ public class Information : MonoBehaviour {
         imageBG.enabled = true;
         // Literal backslash-n sequences become real line breaks so stored strings can span lines.
         infoText         = infoText.Replace("\\n", "\n");
-        rectTransform.localScale = vector3_0;
+        rectTransform.localScale = collapsedScale;
         text.text        = infoText;
         infoEnabled      = true;
     }
@@ -55,7 +55,7 @@ public class Information : MonoBehaviour {
         enabled = true;
         infoText         = infoText.Replace("\\n", "\n");
         infoEnabled      = true;
-        rectTransform.localScale = vector3_0;
+        rectTransform.localScale = collapsedScale;
         text.text        = infoText;
     }
 
@@ -83,7 +83,7 @@ public class Information : MonoBehaviour {
     }
 
     private void Deactivate() {
-        rectTransform.localScale = vector3_0;
+        rectTransform.localScale = collapsedScale;
         enabled = false;
     }
 }
